@@ -344,7 +344,7 @@ public class ChallengeLayer : UI_Singleton<ChallengeLayer>
                                         // Plus makes the damage more negative by Value, and
                                         // Multiply scales it, so Attack 100 with Value 2 gives
                                         // -200.
-                                        if (skills[i].SkillData.Operator == Operator.Plus)
+                                        if (skills[i].SkillData.Operator == Operator.Add)
                                         {
                                             skill_damage -= skills[i].Value;
                                         }

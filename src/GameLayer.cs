@@ -103,7 +103,7 @@ public class GameLayer : UI_Singleton<GameLayer>
                         List<Skill> skills = m_characterUI.character.CheckActiveSkill();
                         for (int i = 0; i < skills.Count; i++)
                         {
-                            if (skills[i].SkillData.skillMode == Lorneren.SkillMode.Attack)
+                            if (skills[i].SkillData.skillMode == SkillMode.Attack)
                             {
                                 float v = UnityEngine.Random.Range(0.0f, 1.0f);
                                 if (skills[i].Chance > v)

@@ -1,0 +1,112 @@
+/*
+ * Enumerations that the rows, managers and screens share. Table columns name their members, so
+ * the names are the table values.
+ */
+public enum RewardType
+{
+	None,
+	Gold,
+	Diamond,
+	TowerTicket,
+	Material,
+	Item,
+	Potion,
+	Box,
+	Noads,
+	UnlimitedAttackSpeed,
+}
+
+public enum PriceType
+{
+	None,
+	Gold,
+	Diamond,
+	Cash,
+	AD,
+}
+
+public enum StatusType
+{
+	None = -1,
+	Attack,
+	AttackSpeed,
+	Critical,
+	CriticalDamage,
+	Hp,
+}
+
+public enum SkillType
+{
+	None,
+	Attack,
+	AttackSpeed,
+	CriticalRate,
+	CriticalDamage,
+	Hp,
+	BossDamage,
+	DummyDamage,
+	DropBoxRate,
+}
+
+public enum SkillMode
+{
+	None,
+	Attack,
+	Active,
+}
+
+public enum QuestType
+{
+	None,
+	TouchAttack,
+	KillUnit,
+	MakeWeapon,
+	EnchantWeapon,
+	UsePotion,
+	BoxOpen,
+	TowerStart,
+	TowerClear,
+}
+
+public enum RecipeType
+{
+	None,
+	Weapon,
+	Awaken,
+}
+
+public enum RewardOperationType
+{
+	None,
+	All,
+	Random,
+}
+
+public enum BoxRewardType
+{
+	None,
+	UnitDropRandom,
+	Fixed,
+}
+
+/// <summary>
+/// Tab order of the inventory popup.
+/// </summary>
+public enum InventoryLayerType
+{
+	None = -1,
+	Weapon,
+	Material,
+}
+
+/// <summary>
+/// Indexes the per-level arrays of a tower row.
+/// </summary>
+public enum StageLevel
+{
+	None = -1,
+	Easy,
+	Normal,
+	Hard,
+	Hell,
+}
