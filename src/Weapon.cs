@@ -76,6 +76,13 @@ public class Weapon : InventoryObject
 		get { return WeaponEnchantTable.GetData(Enchant + 1) == null; }
 	}
 
+	/// <summary>The description of skill i with its rolled value, or empty when there is none.</summary>
+	public string GetSkillDesc(int i)
+	{
+		if (Skills == null || i >= Skills.Count || Skills[i].SkillData == null) return string.Empty;
+		return string.Format(Skills[i].SkillData.descript, Skills[i].Value);
+	}
+
 	public Weapon Clone()
 	{
 		return (Weapon)MemberwiseClone();

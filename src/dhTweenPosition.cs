@@ -1,0 +1,4 @@
+/// <summary>The position tween that DamageUI plays on its number.</summary>
+public class dhTweenPosition : TweenPosition
+{
+}
