@@ -31,7 +31,7 @@ public class BuffManager : DH_Singleton<BuffManager>
         }
 
         //포션스킬도 처리해줌.
-        if (SceneTransitionManager.Instance.scene == SceneTransitionManager.SceneMode.Main)
+        if (SceneTransitionManager.Instance.scene == SceneTransitionManager.Scene.Lobby)
         {
             Potion p = PotionManager.Instance.GetPotionWithSkillType(type);
             if(p && p.isUse)

@@ -32,7 +32,7 @@ public class HelpBookPopup : PopupUI
     void Start()
     {
         Texture[] rightTextures = m_textures_eng;
-        if(LangPack.langType == LangPack.LangType.korean)
+        if(LangPack.langType == LangPack.LangType.KOR)
         {
             rightTextures = m_textures;
         }

@@ -25,6 +25,9 @@ public class PopupUI : RHMonoBehaviour
 	protected Action m_cancelAction;
 	protected object m_param;
 
+	/// <summary>Runs once when the popup is destroyed, however it was closed.</summary>
+	public Action onDestoryCallback;
+
 	/// <summary>The popups that are open, oldest first.</summary>
 	public static List<PopupUI> OpenPopups
 	{
@@ -57,7 +60,7 @@ public class PopupUI : RHMonoBehaviour
 	public static void HideAll()
 	{
 		foreach (PopupUI popup in OpenPopups.ToArray())
-			popup.Hide();
+			popup.HideUI();
 	}
 
 	public virtual void SetPopupInfo(PopupType popupType, PopupData popupData, Action okAction = null, Action cancelAction = null, object param = null)
@@ -74,7 +77,7 @@ public class PopupUI : RHMonoBehaviour
 	{
 	}
 
-	public virtual void Hide()
+	public virtual void HideUI()
 	{
 		s_popups.Remove(this);
 		Destroy(gameObject);
@@ -83,7 +86,7 @@ public class PopupUI : RHMonoBehaviour
 	public virtual void onClickOk()
 	{
 		Action action = m_okAction;
-		Hide();
+		HideUI();
 		if (action != null)
 			action();
 	}
@@ -91,7 +94,7 @@ public class PopupUI : RHMonoBehaviour
 	public virtual void onClickCancel()
 	{
 		Action action = m_cancelAction;
-		Hide();
+		HideUI();
 		if (action != null)
 			action();
 	}
@@ -99,5 +102,9 @@ public class PopupUI : RHMonoBehaviour
 	protected virtual void OnDestroy()
 	{
 		s_popups.Remove(this);
+		Action callback = onDestoryCallback;
+		onDestoryCallback = null;
+		if (callback != null)
+			callback();
 	}
 }
