@@ -600,7 +600,7 @@ public class ChallengeLayer : UI_Singleton<ChallengeLayer>
         // Gold, diamond and tower tickets are summed by type, boxes are grouped by box type, and
         // items are summed by item ID. Values are cast to int, and other reward types are not
         // kept.
-        List<RewardResult> rewards = m_unitUI.unit.UnitData.GetReward();
+        List<RewardResult> rewards = m_unitUI.unit.UnitData.GetReward(false);
         for (int i = 0; i < rewards.Count; ++i)
         {
             switch (rewards[i].rewardType)

@@ -21,7 +21,7 @@ public class FixedParallaxNode : AbstractParallaxNode {
 	}
 		
 	void Update () {
-		if(m_status == PARALLAX_STATUS.PLAY) {
+		if(m_status == Status.Play) {
 			float speed = this.Speed * this.SpeedScale * Time.deltaTime * 0.1f;
 			for(int i = 0; i < m_objects.Count; i++) {
 				m_objects[i].cacheTransform.Translate(m_direction * speed);

@@ -28,7 +28,7 @@ public class ParallaxNode : AbstractParallaxNode {
 
 	// Update is called once per frame
 	void Update () {
-		if(m_status == PARALLAX_STATUS.PLAY) {
+		if(m_status == Status.Play) {
 			float speed = this.Speed * this.SpeedScale * Time.deltaTime * 0.1f;
 
 			int check = -1;
