@@ -9,27 +9,11 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-public class SceneTransitionManager : MonoBehaviour
+public class SceneTransitionManager : SA.Common.Pattern.Singleton<SceneTransitionManager>
 {
 	public enum Scene { Lobby = 0, WeaponFactory, Awaken, Challenge, Prologue }
 
 	const float TRANSITION_SEC = 0.5f;
-
-	static SceneTransitionManager s_instance;
-
-	public static SceneTransitionManager Instance
-	{
-		get
-		{
-			if (!s_instance)
-			{
-				GameObject go = new GameObject("SceneTransitionManager");
-				DontDestroyOnLoad(go);
-				s_instance = go.AddComponent<SceneTransitionManager>();
-			}
-			return s_instance;
-		}
-	}
 
 	Scene? m_scene;
 

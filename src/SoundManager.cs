@@ -6,7 +6,7 @@
 using DarkTonic.MasterAudio;
 using UnityEngine;
 
-public class SoundManager : MonoBehaviour
+public class SoundManager : SA.Common.Pattern.Singleton<SoundManager>
 {
 	public enum SoundType { effect, bgm }
 
@@ -18,21 +18,7 @@ public class SoundManager : MonoBehaviour
 
 	public enum bgmSoundName { bgm_main }
 
-	static SoundManager s_instance;
-
-	public static SoundManager instance
-	{
-		get
-		{
-			if (!s_instance)
-			{
-				GameObject go = new GameObject("SoundManager");
-				DontDestroyOnLoad(go);
-				s_instance = go.AddComponent<SoundManager>();
-			}
-			return s_instance;
-		}
-	}
+	public static SoundManager instance { get { return Instance; } }
 
 	public AudioSource bgmSource;
 
