@@ -28,7 +28,7 @@ public class AchievementCumulativeLayer : AchievementLayer
     {
         base.Show(depth);
 
-        List<Achievement> achievementDatas = DH_Singleton<AchievementManager>.Instance.GetAchievementList(AchievementTab.Cumulative);
+        List<Achievement> achievementDatas = DH_Singleton<AchievementManager>.Instance.GetAchievementList(AchievementTab.Once);
         // Achievements not yet all complete come before those that are, then lower status comes
         // first, then lower id. Example: two unfinished entries of equal status with ids 7 and 3
         // are listed as 3, 7.

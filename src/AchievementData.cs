@@ -40,7 +40,14 @@ public enum AchievementType
 	NoOffsetUr,
 	NoOffsetExceptUr,
 	AddFriend,
-	Arena
+	Arena,
+	UsePotion,
+	TowerEnter,
+	OpenBox,
+	MakeWeapon,
+	KillUnit,
+	CharacterEnchant,
+	Access
 }
 
 public class AchievementData : RHEntity

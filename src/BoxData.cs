@@ -7,6 +7,7 @@ using UnityEngine;
 public enum BoxType	{ None, PropBox, ModaBox, EnchantBox, EnchantScroll, MaterialBox, WingBox, SkinBox, PotionBox
 	, RingBox, GloveBox, NecklaceBox, MagicBox, EventRPSBox, BowBox, WingMRanking, BeardedAxeBox, KatanaBox, GreaveBox, NecklaceRanking, EarringBox
 	, SwordBox, SkinRanking, SkillbookBox, ShieldBox, OscarBox, EnchantScrollBox
+	, Yellow, Blue, Ad
 }
 
 public class BoxData : RHEntity

@@ -333,7 +333,7 @@ public class ChallengeLayer : UI_Singleton<ChallengeLayer>
                             List<Skill> skills = m_characterUI.character.CheckActiveSkill();
                             for (int i = 0; i < skills.Count; ++i)
                             {
-                                if (skills[i].SkillData.skillMode == SkillType.Attack)
+                                if (skills[i].SkillData.skillMode == SkillMode.Attack)
                                 {
                                     float f = UnityEngine.Random.Range(0.0f, 1.0f);
                                     if (skills[i].Chance > f)
@@ -346,11 +346,11 @@ public class ChallengeLayer : UI_Singleton<ChallengeLayer>
                                         // -200.
                                         if (skills[i].SkillData.Operator == Operator.Add)
                                         {
-                                            skill_damage -= skills[i].Value;
+                                            skill_damage -= (long)skills[i].Value;
                                         }
                                         else if (skills[i].SkillData.Operator == Operator.Multiply)
                                         {
-                                            skill_damage *= skills[i].Value;
+                                            skill_damage = (long)(skill_damage * skills[i].Value);
                                         }
 
                                         if (critical)

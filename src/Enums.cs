@@ -110,3 +110,11 @@ public enum StageLevel
 	Hard,
 	Hell,
 }
+
+/// <summary>Potion row ids: rows 1 up to Max - 1 are made at start.</summary>
+public enum PotionID
+{
+	None,
+	BoxDropRate = 3,
+	Max,
+}

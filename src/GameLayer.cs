@@ -335,7 +335,7 @@ public class GameLayer : UI_Singleton<GameLayer>
                     Invoke("showAttackGauge", 3.0f);
                 }
                 
-                DH_Singleton<QuestManager>.Instance.AddQuestValue(QuestType.TouchAttack, 1);
+                DH_Singleton<QuestManager>.Instance.AddQuestValue(QuestType.TouchAttack, 1, 0);
                 
                 Hit();
             }

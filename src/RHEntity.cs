@@ -12,15 +12,17 @@ public class Nullable
 
 /// <summary>
 /// One table row. Init and Update read the ID and Name columns; subclasses read the rest after
-/// calling the base. Name holds a Langs key, so name follows the current language. Two rows are
+/// calling the base. Name and Descript hold Langs keys, so name and descript follow the current language. Two rows are
 /// equal when their ids are.
 /// </summary>
 public class RHEntity : Nullable
 {
 	string m_nameKey = string.Empty;
+	string m_descKey = string.Empty;
 
 	public int id { get; protected set; }
 	public string name { get { return LangPack.Get(m_nameKey); } }
+	public string descript { get { return LangPack.Get(m_descKey); } }
 
 	public RHEntity(JSONObject data = null)
 	{
@@ -34,6 +36,7 @@ public class RHEntity : Nullable
 			return;
 		id = data.GetInt("ID");
 		m_nameKey = data.GetString("Name");
+		m_descKey = data.GetString("Descript");
 	}
 
 	public virtual void Update(JSONObject data)

@@ -23,7 +23,7 @@ public class SkillEffect : RHMonoBehaviour {
 	private Status m_status = Status.Cache;
 	public Status status { get { return m_status; } }
 
-	public void Show(System.Action finishedCallback) {
+	public void Show(System.Action finishedCallback = null) {
 		m_status = Status.Show;
 		m_finishedCallback = finishedCallback;
 

@@ -11,6 +11,7 @@ public class TutorialData : RHEntity
     {
         Regular,
         Spare,
+        WaitClicked,
         None
     }
 

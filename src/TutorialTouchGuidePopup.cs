@@ -165,7 +165,7 @@ public class TutorialTouchGuidePopup : PopupUI
 
                 // In any other mode the tap is still used up, since m_validButton is already
                 // false, but the tutorial does not move forward here.
-                if (m_currentTutorialData.mode == TutorialMode.WaitClicked)
+                if (m_currentTutorialData.mode == TutorialData.Mode.WaitClicked)
                 {
                     TutorialManager.Instance.Next();
                 }
@@ -192,7 +192,7 @@ public class TutorialTouchGuidePopup : PopupUI
 
             m_validButton = false;
 
-            if (m_currentTutorialData.mode == TutorialMode.WaitClicked)
+            if (m_currentTutorialData.mode == TutorialData.Mode.WaitClicked)
             {
                 // Each id reproduces the action of the button under the finger: 1 hits, 3 uses the
                 // first potion and turns on auto attack, 6 opens the first box cell, and 10 hits

@@ -69,7 +69,7 @@ public class Weapon : InventoryObject
 	public float AttackSpeed { get { return 0f; } }
 	public float CriticalRate { get { return 0f; } }
 	public float CriticalDamage { get { return 0f; } }
-	public long HP { get { return 0; } }
+	public int HP { get { return 0; } }
 
 	public bool isMaxEnchant
 	{

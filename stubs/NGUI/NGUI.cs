@@ -156,6 +156,7 @@ public abstract class UITweener : MonoBehaviour
     public enum Style { Once, Loop, PingPong }
     public Style style;
     public float duration = 1f, delay;
+    public Transform cachedTransform { get { return transform; } }
     public bool ignoreTimeScale = true;
     public AnimationCurve animationCurve = new AnimationCurve(new Keyframe(0f, 0f, 0f, 1f), new Keyframe(1f, 1f, 1f, 0f));
     public List<EventDelegate> onFinished = new List<EventDelegate>();

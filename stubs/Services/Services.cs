@@ -138,6 +138,17 @@ namespace IgaworksUnityAOS
     }
 }
 
+/// <summary>Analytics plug-in for iOS: records the events it is given.</summary>
+public static class AdBrixPluginIOS
+{
+    public enum Currency { KR_KRW = 1, US_USD }
+    public static string AdBrixCurrencyName(int currency) { return ((Currency)currency).ToString(); }
+    public static void AdBrixPurchase(string orderId, string productId, string productName, double price, int quantity, string currency, string category)
+    { IgaworksUnityAOS.IgaworksUnityPluginAOS.Events.Add("purchase " + productId); }
+    public static void FirstTimeExperience(string name) { IgaworksUnityAOS.IgaworksUnityPluginAOS.Events.Add("fte " + name); }
+    public static void Retention(string name) { IgaworksUnityAOS.IgaworksUnityPluginAOS.Events.Add("retention " + name); }
+}
+
 namespace OneStore
 {
     public class ProductDetail

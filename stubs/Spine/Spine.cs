@@ -88,6 +88,7 @@ namespace Spine
     {
         public string Name;
         public float X, Y, WorldX, WorldY, Rotation, ScaleX = 1, ScaleY = 1;
+        public float worldX { get { return WorldX; } }
         public Bone(string name) { Name = name; }
     }
 
@@ -249,7 +250,13 @@ namespace Spine.Unity
             base.Initialize(overwrite);
             if (overwrite) m_state = null;
         }
-        void Update() { state.Update(Time.deltaTime * timeScale); }
+        /// <summary>Runs after each frame's animation step, before bones are read.</summary>
+        public event System.Action<ISkeletonAnimation> UpdateLocal;
+        void Update()
+        {
+            state.Update(Time.deltaTime * timeScale);
+            if (UpdateLocal != null) UpdateLocal(this);
+        }
     }
 
     public class SkeletonUtilityBone : MonoBehaviour { public string boneName; }
