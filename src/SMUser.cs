@@ -173,17 +173,22 @@ public class SMUser
 	/// <summary>All pays every entry; Random pays the one entry that a single roll lands on.</summary>
 	public void GainReward(RewardPoolData data)
 	{
+		gainRewards(data.RewardTypes, data.RewardIds, data.RewardValues, data.RewardRates, data.RewardOperationType == RewardOperationType.Random);
+	}
+
+	void gainRewards(RewardType[] types, int[] ids, int[] values, float[] rates, bool isRandom)
+	{
 		float rand = UnityEngine.Random.value;
-		for (int i = 0; i < data.RewardTypes.Length; i++)
+		for (int i = 0; i < types.Length; i++)
 		{
-			if (data.RewardOperationType == RewardOperationType.Random)
+			if (isRandom)
 			{
-				rand -= data.RewardRates[i];
+				rand -= rates[i];
 				if (rand >= 0f)
 					continue;
 			}
-			GainReward(new RewardResult(data.RewardTypes[i], data.RewardIds[i], 0, data.RewardValues[i]));
-			if (data.RewardOperationType == RewardOperationType.Random)
+			GainReward(new RewardResult(types[i], ids[i], 0, values[i]));
+			if (isRandom)
 				return;
 		}
 	}
@@ -204,21 +209,8 @@ public class SMUser
 	/// <summary>Grants one offer whose price is already paid: every reward, or one rolled for a random offer.</summary>
 	public void PurchaseShopCash(ShopData data)
 	{
-		if (data.rewardTypes == null)
-			return;
-		float rand = UnityEngine.Random.value;
-		for (int i = 0; i < data.rewardTypes.Length; i++)
-		{
-			if (data.rewardProvideType == ShopData.RewardProvideType.Random)
-			{
-				rand -= data.RewardRates[i];
-				if (rand >= 0f)
-					continue;
-			}
-			GainReward(new RewardResult(data.rewardTypes[i], data.RewardIds[i], 0, data.RewardValues[i]));
-			if (data.rewardProvideType == ShopData.RewardProvideType.Random)
-				return;
-		}
+		if (data.rewardTypes != null)
+			gainRewards(data.rewardTypes, data.RewardIds, data.RewardValues, data.RewardRates, data.rewardProvideType == ShopData.RewardProvideType.Random);
 	}
 
 	/// <summary>Keeps the bought extras.</summary>
