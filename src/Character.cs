@@ -433,7 +433,7 @@ public class Character : Nullable
 		}
 	}
 
-	public void EquipWeapon(Weapon weapon, bool isSave)
+	public void EquipWeapon(Weapon weapon, bool isSave = true)
 	{
 		m_equipWeapon = weapon;
 		if(isSave)

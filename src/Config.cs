@@ -23,6 +23,9 @@ public static class Config
 	public const string SAVE_TOWER_LEVEL_RECORD_KEY = "SaveTowerLevelRecordKey";
 	public const string SAVE_HIGH_WEAPON_ID_KEY = "SaveHighWeaponIdKey";
 	public const string SAVE_OPEN_POPUP_AD_COUNT_KEY = "SaveOpenPopupAdCountKey";
+	public const string SAVE_TUTORIAL_KEY = "SaveTutorialKey";
+	public const string SAVE_ACHIEVEMENT_KEY = "SaveAchievementKey";
+	public const string SAVE_ROULETTE_KEY = "SaveRouletteKey";
 
 	public const int ITEM_ID_ENCHANT_STONE = 1;
 	public const int ITEM_ID_AWAKEN_STONE = 2;

@@ -1,5 +1,5 @@
 // Stand-ins for outside plug-ins the game calls: SA.Common (Singleton, SA_iTween), the game
-// services (UM_*: sign-in and restore; no account here, sign-in succeeds locally), CodeStage
+// services (UM_*: sign-in, leaderboard and restore; no account here, sign-in succeeds locally), CodeStage
 // obscured types (plain values), DarkTonic.MasterAudio (no sound device: it records what plays),
 // IGAWorks (analytics: records the calls), OneStore billing (answers unpaid unless a test sets
 // Paid), and UnityEngine.JsonUtility. Own code, members that src/ calls.
@@ -73,6 +73,17 @@ public class UM_GameServiceManager : SA.Common.Pattern.Singleton<UM_GameServiceM
     public bool IsConnected { get; private set; }
     public void Connect() { IsConnected = true; OnPlayerConnected?.Invoke(); }
     public void Disconnect() { IsConnected = false; OnPlayerDisconnected?.Invoke(); }
+    /// <summary>Leaderboards kept here: the best score per board; a submit needs a connection.</summary>
+    public static readonly Dictionary<string, long> Leaderboards = new Dictionary<string, long>();
+    public static string ShownLeaderboard;
+    public void SubmitScore(string board, long score, Action<bool> callback)
+    {
+        if (!IsConnected) Connect();
+        long best;
+        if (!Leaderboards.TryGetValue(board, out best) || best < score) Leaderboards[board] = score;
+        if (callback != null) callback(true);
+    }
+    public void ShowLeaderBoardUI(string board) { ShownLeaderboard = board; }
 }
 
 /// <summary>Store restore: nothing was ever bought here, so a restore ends with nothing.</summary>
