@@ -31,7 +31,6 @@ public class UM_PurchaseResult
 public static class BillingManager
 {
     public static bool Paid;
-    static Action<UM_PurchaseResult> s_callback;
 
     public class ProductDetailInfo
     {
@@ -43,13 +42,13 @@ public static class BillingManager
 
     public static void Purchase(string id, Action<UM_PurchaseResult> callback)
     {
-        s_callback = callback;
         var result = new UM_PurchaseResult { isSuccess = Paid };
         if (Paid) { result.Google_PurchaseInfo.OrderId = Guid.NewGuid().ToString(); result.Google_PurchaseInfo.Token = result.Google_PurchaseInfo.OrderId; }
-        if (s_callback != null) s_callback(result);
+        if (callback != null) callback(result);
     }
 
-    public static void ResetCallback() { s_callback = null; }
+    /// <summary>Purchases answer at once, so no callback is ever left pending.</summary>
+    public static void ResetCallback() { }
 }
 
 /// <summary>Cloud save: each snapshot is a file under persistentDataPath/cloud.</summary>
