@@ -38,6 +38,10 @@ public class SMWWW : MonoBehaviour {
     private DateTime m_serverTime = DateTime.MinValue;
     private DateTime m_lastUpdateTime = DateTime.MinValue;
 
+    // The time and receipt servers come from a setting (SMWWW_TIME_URL, SMWWW_RECEIPT_URL).
+    public static string TimeServerUrl = Environment.GetEnvironmentVariable("SMWWW_TIME_URL") ?? "http://www.google.com";
+    public static string ReceiptServerUrl = Environment.GetEnvironmentVariable("SMWWW_RECEIPT_URL") ?? "http://203.0.113.2:8080";
+
     public void init() {
         if(!this.isInit) {
             this.isInit = true;
@@ -89,7 +93,7 @@ public class SMWWW : MonoBehaviour {
             return m_serverTime.AddSeconds(gap.TotalSeconds);
         }
 
-        HttpWebRequest webRequest = (HttpWebRequest)HttpWebRequest.Create("http://www.google.com");
+        HttpWebRequest webRequest = (HttpWebRequest)HttpWebRequest.Create(TimeServerUrl);
         if(webRequest == null) {
             webRequest = (HttpWebRequest)HttpWebRequest.Create("http://203.0.113.1:8080");
         }
@@ -144,7 +148,7 @@ public class SMWWW : MonoBehaviour {
         headers = form.headers;
         headers["Content-Type"] = "application/json";
 
-        WWW web = new WWW ("http://203.0.113.2:8080/checkreceipt/checkReceipt", data, headers);
+        WWW web = new WWW (ReceiptServerUrl + "/checkreceipt/checkReceipt", data, headers);
         do {
             yield return null;
         } while(!web.isDone);

@@ -1,5 +1,5 @@
 // Base of the tests: one fresh player-data folder per run, tests run one at a time (the game
-// keeps its state in statics, as it does on the device).
+// keeps its state in statics, as it does on the device). Tests drive the example's host.
 using System;
 using System.IO;
 using UnityEngine;
@@ -12,5 +12,24 @@ public abstract class GameTest
 	static GameTest()
 	{
 		Application.dataPath = Path.Combine(Path.GetTempPath(), "idlegame-tests-" + Guid.NewGuid().ToString("N"));
+	}
+
+	protected readonly StringWriter output = new StringWriter();
+	protected Host host;
+
+	/// <summary>Clears the objects of the last test and builds the scene, as the start does.</summary>
+	protected void Start(string scene)
+	{
+		Engine.Reset();
+		host = new Host(output);
+		host.Start(scene);
+	}
+
+	/// <summary>Runs the commands and returns what they printed.</summary>
+	protected string Run(params string[] commands)
+	{
+		output.GetStringBuilder().Clear();
+		foreach (string command in commands) host.Execute(command);
+		return output.ToString();
 	}
 }

@@ -1,0 +1,83 @@
+// The engine's part of the start: runs frames and the typed commands `click Component.method
+// [args]`, `wait SECONDS`, `scene NAME`, `show` and `quit`. Tests drive the game through it too.
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+public class Host
+{
+	public const float FRAME = 0.05f;
+	readonly TextWriter m_out;
+
+	public Host(TextWriter output) { m_out = output; }
+
+	public void Start(string scene)
+	{
+		Engine.SceneLoader = Scenes.Build;
+		// Without a setting of their own, the servers are the stand-in on this machine.
+		if (Environment.GetEnvironmentVariable("SMWWW_TIME_URL") == null)
+			SMWWW.TimeServerUrl = SMWWW.ReceiptServerUrl = LocalServer.Start();
+		Engine.LoadScene(scene);
+		Engine.Tick(FRAME);
+	}
+
+	/// <summary>Runs one command line; false after quit.</summary>
+	public bool Execute(string line)
+	{
+		var parts = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		if (parts.Length == 0) return true;
+		switch (parts[0])
+		{
+			case "click": Click(parts[1], parts.Skip(2).ToArray()); Engine.Tick(FRAME); break;
+			case "wait": Engine.Run(float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture), FRAME); break;
+			case "scene": Engine.LoadScene(parts[1]); Engine.Tick(FRAME); break;
+			case "show": Show(); break;
+			case "quit": Engine.QuitRequested = true; return false;
+			default: m_out.WriteLine("unknown command: " + parts[0]); break;
+		}
+		return !Engine.QuitRequested;
+	}
+
+	/// <summary>Calls the public handler on the newest active component of that class, as a wired button does.</summary>
+	public void Click(string target, string[] args)
+	{
+		int dot = target.LastIndexOf('.');
+		string type = target.Substring(0, dot), method = target.Substring(dot + 1);
+		var component = Active().LastOrDefault(c => c.GetType().Name == type);
+		if (component == null) { m_out.WriteLine("no active " + type); return; }
+		var m = component.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
+			.FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
+		if (m == null) { m_out.WriteLine("no handler " + target); return; }
+		var values = m.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
+		m.Invoke(component, values);
+	}
+
+	static object Convert(string s, Type t)
+	{
+		if (t.IsEnum) return Enum.Parse(t, s);
+		return System.Convert.ChangeType(s, t, System.Globalization.CultureInfo.InvariantCulture);
+	}
+
+	static System.Collections.Generic.IEnumerable<MonoBehaviour> Active()
+	{
+		foreach (var root in Engine.Roots.ToArray())
+			if (root.activeSelf)
+				foreach (var c in root.GetComponentsInChildren<MonoBehaviour>(false))
+					yield return c;
+	}
+
+	/// <summary>Our renderer: the text of every active label, with its object path.</summary>
+	public void Show()
+	{
+		foreach (var label in Active().OfType<UILabel>())
+			if (label.enabled && !string.IsNullOrEmpty(label.text))
+				m_out.WriteLine(Path(label.transform) + ": " + label.text);
+	}
+
+	static string Path(Transform t)
+	{
+		return t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+	}
+}
