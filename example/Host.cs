@@ -16,6 +16,7 @@ public class Host
 	public void Start(string scene)
 	{
 		Engine.SceneLoader = Scenes.Build;
+		Resources.PrefabLoaded = Scenes.Prefab;
 		// Without a setting of their own, the servers are the stand-in on this machine.
 		if (Environment.GetEnvironmentVariable("SMWWW_TIME_URL") == null)
 			SMWWW.TimeServerUrl = SMWWW.ReceiptServerUrl = LocalServer.Start();

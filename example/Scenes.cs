@@ -24,6 +24,11 @@ public static class Scenes
 		return new GameObject(typeof(T).Name).AddComponent<T>();
 	}
 
+	static T[] Children<T>(Transform parent, int count, Action<T, int> init = null) where T : Component
+	{
+		return Children<T>((Component)parent, count, init);
+	}
+
 	static T[] Children<T>(Component parent, int count, Action<T, int> init = null) where T : Component
 	{
 		var list = new T[count];
@@ -31,10 +36,81 @@ public static class Scenes
 		{
 			var go = new GameObject(typeof(T).Name + i);
 			go.transform.SetParent(parent.transform, false);
-			list[i] = go.AddComponent<T>();
+			list[i] = go.GetComponent<T>() ?? go.AddComponent<T>();
 			if (init != null) init(list[i], i);
 		}
 		return list;
+	}
+
+	/// <summary>A list's item template: an inactive object carrying its cell.</summary>
+	static T Item<T>(GameObject template) where T : Component
+	{
+		template.SetActive(false);
+		return template.GetComponent<T>() ?? template.AddComponent<T>();
+	}
+
+	static InventoryCell[] Cells<T>(GameObject row, int count) where T : InventoryCell
+	{
+		return Children<T>(row.transform, count);
+	}
+
+	/// <summary>What the prefab files hold beyond their fields: list entries and item templates.</summary>
+	public static void Prefab(GameObject go)
+	{
+		switch (go.name)
+		{
+			case "TowerEnterPopup":
+				var tower = go.GetComponent<TowerEnterPopup>();
+				tower.m_towerPositions = Array.ConvertAll(Children<Transform>(tower, TowerTable.Datas.Count), t => t.transform);
+				tower.m_stageLevelCells = Children<ChoiceStageLevelCell>(tower, Enum.GetValues(typeof(StageLevel)).Length - 1, (c, i) => c.index = i);
+				tower.m_validWeaponCells = Children<SimpleWeaponCell>(tower, 4);
+				tower.m_gainMaterialCells = Children<SimpleMaterialCell>(tower, 4);
+				break;
+			case "CharacterEnchantPopup":
+				var enchant = go.GetComponent<CharacterEnchantPopup>();
+				enchant.m_cells = Children<CharacterEnchantCell>(enchant, 5, (c, i) => { c.enchantType = (StatusType)i; c.m_popup = enchant; });
+				break;
+			case "InventoryPopup":
+				var inventory = go.GetComponent<InventoryPopup>();
+				var weaponLayer = Child<InventoryWeaponLayer>(inventory);
+				Item<InventoryRowCell>(weaponLayer.m_ListView.m_itemPrefab).m_cells = Cells<InventoryWeaponCell>(weaponLayer.m_ListView.m_itemPrefab, InventoryLayer.DEFAULT_COL);
+				inventory.m_layers = new InventoryLayer[] { weaponLayer, Child<InventoryLayer>(inventory) };
+				break;
+			case "CollectPopup":
+				var collect = go.GetComponent<CollectPopup>();
+				var collectLayer = Child<CollectWeaponLayer>(collect);
+				var template = collectLayer.m_ListView.m_itemPrefab;
+				Item<CollectWeaponRowCell>(template).m_cells = Children<CollectWeaponCell>(template.transform, CollectLayer.DEFAULT_COL);
+				collect.m_layers = new CollectLayer[] { collectLayer };
+				break;
+			case "AchievementPopup":
+				var achievement = go.GetComponent<AchievementPopup>();
+				achievement.m_layers = new AchievementLayer[] { Child<AchievementCumulativeLayer>(achievement), Child<AchievementRepeatLayer>(achievement) };
+				foreach (var layer in achievement.m_layers) Item<AchievementCumulativeCell>(layer.m_ListView.m_itemPrefab);
+				break;
+			case "ShopPopup":
+				var shop = go.GetComponent<ShopPopup>();
+				shop.m_layers = new[] { Shop<ShopItemCell>(shop, ShopData.Type.Item), Shop<ShopTowerCell>(shop, ShopData.Type.Tower),
+					Shop<ShopDiaCell>(shop, ShopData.Type.Diamond), Shop<ShopPackageCell>(shop, ShopData.Type.Package), Shop<ShopGoldCell>(shop, ShopData.Type.Gold) };
+				break;
+			case "RoulettePopup":
+				var roulette = go.GetComponent<RoulettePopup>();
+				roulette.m_rouletteUI.m_labels = Children<UILabel>(roulette.m_rouletteUI, RouletteManager.Values.Length);
+				break;
+		}
+	}
+
+	static T Child<T>(Component parent) where T : Component
+	{
+		return Children<T>(parent, 1)[0];
+	}
+
+	static ShopLayerUI Shop<T>(ShopPopup shop, ShopData.Type type) where T : AbstractShopCell
+	{
+		var layer = Child<ShopLayerUI>(shop);
+		layer.type = type;
+		Item<T>(layer.m_scrollViewGrid.scrollViewItem);
+		return layer;
 	}
 
 	static void Prologue()
@@ -67,12 +143,15 @@ public static class Scenes
 		Root<DecorationManager>();
 		Root<DropEffectManager>();
 		Root<GainEffectManager>();
-		Root<FactoryUI>();
 	}
 
 	static void Factory()
 	{
-		Root<FactoryUI>();
+		var factory = Root<FactoryUI>();
+		var weapons = factory.m_weaponFactoryObject.AddComponent<WeaponFactoryUI>();
+		Item<InventoryRowCell>(weapons.m_grid.scrollViewItem).m_cells = Cells<InventoryWeaponCell>(weapons.m_grid.scrollViewItem, WeaponFactoryUI.DEFAULT_COL);
+		var awaken = factory.m_awakenObject.AddComponent<AwakeningUI>();
+		Item<AwakenStepCell>(awaken.m_stepGrid.scrollViewItem);
 	}
 
 	static void Challenge()

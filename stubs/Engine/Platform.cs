@@ -173,6 +173,9 @@ namespace UnityEngine
             return null;
         }
 
+        /// <summary>Set by the host: fills in what the prefab file would hold beyond its fields.</summary>
+        public static Action<GameObject> PrefabLoaded;
+
         /// <summary>A prefab: an inactive template object carrying the component named like the file.</summary>
         static GameObject Prefab(string path)
         {
@@ -182,6 +185,7 @@ namespace UnityEngine
             var go = new GameObject(name) { asset = true };
             Engine.RemoveRoot(go);
             go.AddComponent(t);
+            PrefabLoaded?.Invoke(go);
             return go;
         }
 
