@@ -28,6 +28,12 @@ public class InventoryWeaponLayer : InventoryLayer
 		}
 	}
 
+	// Redrawn each time the tab shows, a frame later so that Start has wired the list view.
+	void OnEnable()
+	{
+		Invoke("Refresh", 0f);
+	}
+
 	public override int OnGetItemCount()
 	{
 		return (Weapons.Count + DEFAULT_COL - 1) / DEFAULT_COL;
@@ -54,11 +60,6 @@ public class InventoryWeaponLayer : InventoryLayer
 	void ShowInfo()
 	{
 		if (m_weaponInfoUI && SelectWeapon) m_weaponInfoUI.Show(SelectWeapon);
-	}
-
-	void OnEnable()
-	{
-		if (m_ListView && null != m_ListView.OnGetItemCount) Refresh();
 	}
 
 	public void onClickEquip()
