@@ -1,5 +1,6 @@
 // The engine's part of the start: runs frames and the typed commands `click Component.method
-// [args]`, `wait SECONDS`, `scene NAME`, `show` and `quit`. Tests drive the game through it too.
+// [args]`, `tap` (a touch on the screen), `wait SECONDS`, `scene NAME`, `show` and `quit`.
+// Tests drive the game through it too.
 using System;
 using System.IO;
 using System.Linq;
@@ -34,6 +35,7 @@ public class Host
 			case "click": Click(parts[1], parts.Skip(2).ToArray()); Engine.Tick(FRAME); break;
 			case "wait": Engine.Run(float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture), FRAME); break;
 			case "scene": Engine.LoadScene(parts[1]); Engine.Tick(FRAME); break;
+			case "tap": Input.Press(); Engine.Tick(FRAME); Input.Release(); Engine.Tick(FRAME); break;
 			case "show": Show(); break;
 			case "quit": Engine.QuitRequested = true; return false;
 			default: m_out.WriteLine("unknown command: " + parts[0]); break;

@@ -55,8 +55,9 @@ public static class Scenes
 	}
 
 	/// <summary>What the prefab files hold beyond their fields: list entries and item templates.</summary>
-	public static void Prefab(GameObject go)
+	public static void Prefab(string path, GameObject go)
 	{
+		if (path.StartsWith("SM/Effect/")) go.AddComponent<SkillEffect>();
 		switch (go.name)
 		{
 			case "TowerEnterPopup":
@@ -93,6 +94,11 @@ public static class Scenes
 				shop.m_layers = new[] { Shop<ShopItemCell>(shop, ShopData.Type.Item), Shop<ShopTowerCell>(shop, ShopData.Type.Tower),
 					Shop<ShopDiaCell>(shop, ShopData.Type.Diamond), Shop<ShopPackageCell>(shop, ShopData.Type.Package), Shop<ShopGoldCell>(shop, ShopData.Type.Gold) };
 				break;
+			case "BuffListPopup": Item<BuffListCell>(go.GetComponent<BuffListPopup>().m_grid.scrollViewItem); break;
+			case "OfflineRewardPopup": Item<OfflineRewardCell>(go.GetComponent<OfflineRewardPopup>().m_grid.scrollViewItem); break;
+			case "PurchaseResultPopup": Item<PurchaseResultCell>(go.GetComponent<PurchaseResultPopup>().m_grid.scrollViewItem); break;
+			case "WeaponEnchantPopup": Item<MaterialCell>(go.GetComponent<WeaponEnchantPopup>().m_listItemObject); break;
+			case "WeaponFactoryPopup": Item<MaterialCell>(go.GetComponent<WeaponFactoryPopup>().m_listItemObject); break;
 			case "RoulettePopup":
 				var roulette = go.GetComponent<RoulettePopup>();
 				roulette.m_rouletteUI.m_labels = Children<UILabel>(roulette.m_rouletteUI, RouletteManager.Values.Length);
@@ -135,14 +141,21 @@ public static class Scenes
 		var game = Root<GameLayer>();
 		game.potionUI.m_buttons = Children<PotionButtonUI>(game.potionUI, PotionTable.Datas.Count);
 		game.quickSlotUI.m_cells = Children<QuickSlotCell>(game.quickSlotUI, QUICK_SLOTS, (c, i) => { c.Index = i; c.m_quickSlotUI = game.quickSlotUI; });
+		Item<TouchEffect>(game.m_touchEffectItemObject);
+		Units(game.m_unitUI);
 		Root<QuestUI>();
 		var boxes = Root<ThumbnailBoxUI>();
 		boxes.m_cells = Children<ThumbnailBoxCell>(boxes, BoxTable.Datas.Count, (c, i) => c.BoxID = i + 1);
 		Root<BadgeManager>();
-		Root<BoxResultManager>();
+		Item<BoxResultObject>(Root<BoxResultManager>().m_itemObject);
 		Root<DecorationManager>();
-		Root<DropEffectManager>();
+		Item<DropEffectObject>(Root<DropEffectManager>().m_itemObject);
 		Root<GainEffectManager>();
+	}
+
+	static void Units(UnitUI unit)
+	{
+		Item<DamageUI>(unit.m_damageUIItem);
 	}
 
 	static void Factory()
@@ -158,5 +171,6 @@ public static class Scenes
 	{
 		var layer = Root<ChallengeLayer>();
 		layer.m_lobbyUI.m_challengeLayer = layer;
+		Units(layer.m_unitUI);
 	}
 }

@@ -2,16 +2,17 @@
  * Enumerations that the rows, managers and screens share. Table columns name their members, so
  * the names are the table values.
  */
+// Gold to Item index DropEffectObject's models in this order.
 public enum RewardType
 {
-	None,
+	None = -1,
 	Gold,
 	Diamond,
-	TowerTicket,
+	Box,
 	Material,
+	TowerTicket,
 	Item,
 	Potion,
-	Box,
 	Noads,
 	UnlimitedAttackSpeed,
 }

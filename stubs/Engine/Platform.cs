@@ -173,19 +173,19 @@ namespace UnityEngine
             return null;
         }
 
-        /// <summary>Set by the host: fills in what the prefab file would hold beyond its fields.</summary>
-        public static Action<GameObject> PrefabLoaded;
+        /// <summary>Set by the host: fills in what the prefab file at the path would hold beyond its fields.</summary>
+        public static Action<string, GameObject> PrefabLoaded;
 
-        /// <summary>A prefab: an inactive template object carrying the component named like the file.</summary>
+        /// <summary>A prefab: an inactive template object carrying the component named like the
+        /// file, or a blank placeholder object when no class has that name.</summary>
         static GameObject Prefab(string path)
         {
             string name = Path.GetFileName(path);
             Type t = FindType(name);
-            if (t == null || !typeof(Component).IsAssignableFrom(t)) return null;
             var go = new GameObject(name) { asset = true };
             Engine.RemoveRoot(go);
-            go.AddComponent(t);
-            PrefabLoaded?.Invoke(go);
+            if (t != null && typeof(Component).IsAssignableFrom(t)) go.AddComponent(t);
+            PrefabLoaded?.Invoke(path, go);
             return go;
         }
 
