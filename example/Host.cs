@@ -43,16 +43,17 @@ public class Host
 		return !Engine.QuitRequested;
 	}
 
-	/// <summary>Calls the public handler on the newest active component of that class, as a wired button does.</summary>
+	/// <summary>Calls the public handler on the newest active component of that class (or on the
+	/// object of that name), as a wired button does.</summary>
 	public void Click(string target, string[] args)
 	{
 		int dot = target.LastIndexOf('.');
-		string type = target.Substring(0, dot), method = target.Substring(dot + 1);
-		var component = Active().LastOrDefault(c => c.GetType().Name == type);
-		if (component == null) { m_out.WriteLine("no active " + type); return; }
-		var m = component.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
+		string name = target.Substring(0, dot), method = target.Substring(dot + 1);
+		Func<MonoBehaviour, MethodInfo> handler = c => c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
 			.FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
-		if (m == null) { m_out.WriteLine("no handler " + target); return; }
+		var component = Active().LastOrDefault(c => (c.GetType().Name == name || c.name == name) && handler(c) != null);
+		if (component == null) { m_out.WriteLine("no active " + target); return; }
+		var m = handler(component);
 		var values = m.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
 		m.Invoke(component, values);
 	}

@@ -147,7 +147,10 @@ public static class Scenes
 		var boxes = Root<ThumbnailBoxUI>();
 		boxes.m_cells = Children<ThumbnailBoxCell>(boxes, BoxTable.Datas.Count, (c, i) => c.BoxID = i + 1);
 		Root<BadgeManager>();
-		Item<BoxResultObject>(Root<BoxResultManager>().m_itemObject);
+		var results = Root<BoxResultManager>();
+		Item<BoxResultObject>(results.m_itemObject);
+		results.m_boxTransforms = Array.ConvertAll(Children<UIWidget>(results, Enum.GetValues(typeof(BoxType)).Length), w => w.transform);
+		results.m_potionScaleObjects = Children<ScaleObject>(results, PotionTable.Datas.Count);
 		Root<DecorationManager>();
 		Item<DropEffectObject>(Root<DropEffectManager>().m_itemObject);
 		Root<GainEffectManager>();

@@ -25,6 +25,13 @@ public abstract class GameTest
 		host.Start(scene);
 	}
 
+	/// <summary>Plays the lobby tutorial to its end through its own steps, as a returning player has.</summary>
+	protected static void FinishTutorial()
+	{
+		while (TutorialManager.Instance.isLobbyTutorial) TutorialManager.Instance.Next();
+		TutorialManager.Instance.CompleteTowerMoveTutorial();
+	}
+
 	/// <summary>Runs the commands and returns what they printed.</summary>
 	protected string Run(params string[] commands)
 	{

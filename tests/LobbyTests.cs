@@ -1,0 +1,73 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class LobbyTests : GameTest
+{
+	[Fact]
+	public void TapsKillTheMonsterAndItsDropsPay()
+	{
+		FinishTutorial();
+		Start("Lobby");
+		long gold = Wealth.Instance.Gold;
+		var killAchievement = AchievementManager.Instance.GetAchievementList(AchievementTab.Once).First(a => a.Data.Type == AchievementType.KillUnit);
+		int kills = killAchievement.value;
+
+		Run("wait 1", "tap", "wait 2", "tap", "wait 2", "tap", "wait 2", "tap", "wait 2");
+
+		Assert.True(Wealth.Instance.Gold >= gold + 5);
+		Assert.True(killAchievement.value > kills);
+	}
+
+	[Fact]
+	public void QuestClaimPaysItsPoolAndTheNextQuestFollows()
+	{
+		FinishTutorial();
+		QuestManager.Instance.Reset();
+		Start("Lobby");
+		Assert.Contains("QuestUI/descLabel: " + string.Format(LangPack.Get("Quest_TouchAttack"), 0, 3), Run("show"));
+
+		Run("tap", "wait 2", "tap", "wait 2", "tap", "wait 2");
+		long gold = Wealth.Instance.Gold;
+		string shown = Run("click QuestUI.onClickOnReward", "show");
+
+		Assert.Equal(gold + 100, Wealth.Instance.Gold);
+		Assert.Equal(2, QuestManager.Instance.CurrentQuestData.id);
+		Assert.Contains("QuestUI/descLabel: " + string.Format(LangPack.Get("Quest_KillUnit"), UnitTable.GetData(1).name, 0, 1), shown);
+	}
+
+	[Fact]
+	public void PotionRunsItsTimerAndItsBuffEnds()
+	{
+		FinishTutorial();
+		SMUser.Instance.GainReward(new RewardResult(RewardType.Potion, 1, 0, 2));
+		Start("Lobby");
+		var potion = PotionManager.Instance.GetPotion(1);
+		int count = potion.count;
+
+		Run("click PotionButtonUI0.onClick");
+		Assert.True(potion.isUse);
+		Assert.Equal(count - 1, potion.count);
+		Assert.True(BuffManager.Instance.GetBuffValue(SkillType.Attack) > 0);
+
+		Run("wait 31");
+		Assert.False(potion.isUse);
+	}
+
+	[Fact]
+	public void TappedBoxOpensAndPaysAndAdBoxNeedsTheVideo()
+	{
+		FinishTutorial();
+		SMUser.Instance.AddBox(new Box(BoxTable.GetData(1), 1, BoxRewardType.UnitDropRandom), true);
+		SMUser.Instance.AddBox(new Box(BoxTable.GetData(4), 1, BoxRewardType.UnitDropRandom), true);
+		Start("Lobby");
+		int boxes = SMUser.Instance.GetBoxCount(1), adBoxes = SMUser.Instance.GetBoxCount(4);
+		AdvertisementManager.LastOpenAdBoxTime = System.DateTime.MinValue;
+
+		Run("click ThumbnailBoxCell0.onClick", "click ThumbnailBoxCell3.onClick");
+
+		Assert.Equal(boxes - 1, SMUser.Instance.GetBoxCount(1));
+		Assert.Equal(adBoxes - 1, SMUser.Instance.GetBoxCount(4));
+		Assert.NotEqual(System.DateTime.MinValue, AdvertisementManager.LastOpenAdBoxTime);
+	}
+}
