@@ -1,0 +1,47 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class RewardTests : GameTest
+{
+	[Fact]
+	public void HoursAwayPayGoldAndRolledRewards()
+	{
+		FinishTutorial();
+		PlayerPrefs.SetString("SaveLastConnectTimeKey", DateTime.Now.AddHours(-5).Ticks.ToString());
+		long gold = Wealth.Instance.Gold;
+
+		Start("Lobby");
+
+		int expected = OfflineRewardTable.GetData(InventoryManager.Instance.HighWeaponID).GetGold(5);
+		Assert.True(expected > 0);
+		Assert.Equal(gold + expected, Wealth.Instance.Gold);
+		Assert.Contains("OfflineRewardPopup", Run("show"));
+	}
+
+	[Fact]
+	public void AttendancePaysOncePerDayThroughTheWeek()
+	{
+		FinishTutorial();
+		PlayerPrefs.DeleteKey(Config.SAVE_ATTENDANCE_KEY);
+		AttendanceManager.Instance.LoadData();
+		long gold = Wealth.Instance.Gold;
+
+		Start("Lobby");
+		Run("click OfflineRewardPopup.onClickOk", "wait 1");
+		Assert.Equal(0, AttendanceManager.Instance.LastRewardIndex);
+		Assert.False(AttendanceManager.Instance.ValidReward);
+
+		Start("Lobby");
+		Assert.Equal(0, AttendanceManager.Instance.LastRewardIndex);
+
+		// A day later the second day's reward (200 gold) follows.
+		PlayerPrefs.SetString(Config.SAVE_ATTENDANCE_KEY, Util.Encrypt("{\"LastRewardIndex\":0,\"LastDateTime\":\"" + DateTime.Now.AddDays(-1) + "\"}"));
+		AttendanceManager.Instance.LoadData();
+		gold = Wealth.Instance.Gold;
+		Start("Lobby");
+		Assert.Equal(1, AttendanceManager.Instance.LastRewardIndex);
+		Assert.Equal(gold + 200, Wealth.Instance.Gold);
+	}
+}
