@@ -163,6 +163,7 @@ public static class Scenes
 
 	static void Factory()
 	{
+		Root<BadgeManager>();
 		var factory = Root<FactoryUI>();
 		var weapons = factory.m_weaponFactoryObject.AddComponent<WeaponFactoryUI>();
 		Item<InventoryRowCell>(weapons.m_grid.scrollViewItem).m_cells = Cells<InventoryWeaponCell>(weapons.m_grid.scrollViewItem, WeaponFactoryUI.DEFAULT_COL);
@@ -172,6 +173,7 @@ public static class Scenes
 
 	static void Challenge()
 	{
+		Root<BadgeManager>();
 		var layer = Root<ChallengeLayer>();
 		layer.m_lobbyUI.m_challengeLayer = layer;
 		Units(layer.m_unitUI);

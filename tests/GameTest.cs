@@ -26,8 +26,9 @@ public abstract class GameTest
 	}
 
 	/// <summary>Plays the lobby tutorial to its end through its own steps, as a returning player has.</summary>
-	protected static void FinishTutorial()
+	protected void FinishTutorial()
 	{
+		if (TutorialManager.Instance.isLobbyTutorial) Start("Lobby");
 		while (TutorialManager.Instance.isLobbyTutorial) TutorialManager.Instance.Next();
 		TutorialManager.Instance.CompleteTowerMoveTutorial();
 	}

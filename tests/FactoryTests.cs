@@ -1,0 +1,49 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class FactoryTests : GameTest
+{
+	static void Give(RewardType type, int id, int value)
+	{
+		SMUser.Instance.GainReward(new RewardResult(type, id, 0, value));
+	}
+
+	[Fact]
+	public void CraftingPaysTheRecipeAndEquipsTheNewWeapon()
+	{
+		FinishTutorial();
+		Start("Lobby");
+		Give(RewardType.Gold, 0, 150); Give(RewardType.Material, 1, 2); Give(RewardType.Item, 1, 1);
+		long gold = Wealth.Instance.Gold;
+		int materials = InventoryManager.Instance.GetMaterialCount(1), weapons = InventoryManager.Instance.Weapons.Count;
+
+		Run("click LobbyUI.onClickMakeWeapon", "wait 2");
+		Assert.Equal("WeaponFactory", Engine.ActiveScene);
+		Run("click WeaponFactoryUI.onClickMakeWeapon", "click WeaponFactoryPopup.onClickMakeWeapon", "click MakeWeaponResultPopup.onClickEquip");
+
+		Assert.Equal(gold - 100, Wealth.Instance.Gold);
+		Assert.Equal(materials - 2, InventoryManager.Instance.GetMaterialCount(1));
+		Assert.Equal(weapons + 1, InventoryManager.Instance.Weapons.Count);
+		Assert.Equal(2, SMUser.Instance.EquipCharacter.equipWeapon.WeaponData.id);
+
+		Run("click FactoryUI.onClickBack", "wait 3");
+		Assert.Equal("Lobby", Engine.ActiveScene);
+	}
+
+	[Fact]
+	public void LackOfGoldIsReportedAndNothingIsSpent()
+	{
+		FinishTutorial();
+		Start("WeaponFactory");
+		Wealth.Instance.UseGold(Wealth.Instance.Gold);
+		Give(RewardType.Material, 1, 2); Give(RewardType.Item, 1, 1);
+		int materials = InventoryManager.Instance.GetMaterialCount(1), weapons = InventoryManager.Instance.Weapons.Count;
+
+		string shown = Run("wait 1", "click WeaponFactoryUI.onClickMakeWeapon", "click WeaponFactoryPopup.onClickMakeWeapon", "show");
+
+		Assert.Contains(LangPack.Get("LackMaterial"), shown);
+		Assert.Equal(materials, InventoryManager.Instance.GetMaterialCount(1));
+		Assert.Equal(weapons, InventoryManager.Instance.Weapons.Count);
+	}
+}
