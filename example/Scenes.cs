@@ -74,6 +74,7 @@ public static class Scenes
 			case "InventoryPopup":
 				var inventory = go.GetComponent<InventoryPopup>();
 				var weaponLayer = Child<InventoryWeaponLayer>(inventory);
+				QuickSlots(weaponLayer.m_quickSlotUI, QuickSlotUI.Type.Select);
 				Item<InventoryRowCell>(weaponLayer.m_ListView.m_itemPrefab).m_cells = Cells<InventoryWeaponCell>(weaponLayer.m_ListView.m_itemPrefab, InventoryLayer.DEFAULT_COL);
 				inventory.m_layers = new InventoryLayer[] { weaponLayer, Child<InventoryLayer>(inventory) };
 				break;
@@ -140,7 +141,7 @@ public static class Scenes
 		Root<LobbyUI>();
 		var game = Root<GameLayer>();
 		game.potionUI.m_buttons = Children<PotionButtonUI>(game.potionUI, PotionTable.Datas.Count);
-		game.quickSlotUI.m_cells = Children<QuickSlotCell>(game.quickSlotUI, QUICK_SLOTS, (c, i) => { c.Index = i; c.m_quickSlotUI = game.quickSlotUI; });
+		QuickSlots(game.quickSlotUI, QuickSlotUI.Type.Equip);
 		Item<TouchEffect>(game.m_touchEffectItemObject);
 		Units(game.m_unitUI);
 		Root<QuestUI>();
@@ -156,6 +157,12 @@ public static class Scenes
 		Root<GainEffectManager>();
 	}
 
+	static void QuickSlots(QuickSlotUI slots, QuickSlotUI.Type type)
+	{
+		slots.type = type;
+		slots.m_cells = Children<QuickSlotCell>(slots, QUICK_SLOTS, (c, i) => { c.Index = i; c.m_quickSlotUI = slots; });
+	}
+
 	static void Units(UnitUI unit)
 	{
 		Item<DamageUI>(unit.m_damageUIItem);
@@ -169,6 +176,7 @@ public static class Scenes
 		Item<InventoryRowCell>(weapons.m_grid.scrollViewItem).m_cells = Cells<InventoryWeaponCell>(weapons.m_grid.scrollViewItem, WeaponFactoryUI.DEFAULT_COL);
 		var awaken = factory.m_awakenObject.AddComponent<AwakeningUI>();
 		Item<AwakenStepCell>(awaken.m_stepGrid.scrollViewItem);
+		awaken.m_materials.AddRange(Children<MaterialCell>(awaken, 4));
 	}
 
 	static void Challenge()

@@ -9,6 +9,8 @@ using UnityEngine;
 public class InventoryWeaponLayer : InventoryLayer
 {
 	public WeaponInfoUI m_weaponInfoUI;
+	// The quick slots in Select mode: a tapped slot takes the weapon tapped next.
+	public QuickSlotUI m_quickSlotUI;
 
 	List<Weapon> Weapons { get { return DH_Singleton<InventoryManager>.Instance.Weapons; } }
 
@@ -54,6 +56,7 @@ public class InventoryWeaponLayer : InventoryLayer
 	public override void Select(InventoryCell cell)
 	{
 		base.Select(cell);
+		if (m_quickSlotUI) m_quickSlotUI.SetSelectSlotWeapon(SelectWeapon);
 		ShowInfo();
 	}
 

@@ -120,7 +120,8 @@ public class TutorialManager : DH_Singleton<TutorialManager>
 	/// </summary>
 	public void CheckMakeWeaponTutorial()
 	{
-		if (isLobbyTutorial || TutorialMakeWeaponComplete)
+		// The finger points at a lobby or workshop button, so elsewhere there is nothing to show.
+		if (isLobbyTutorial || TutorialMakeWeaponComplete || (!UI_Singleton<LobbyUI>.Instance && !UI_Singleton<WeaponFactoryUI>.Instance))
 			return;
 
 		for (int i = 0; i < RecipeTable.Datas.Count; i++)

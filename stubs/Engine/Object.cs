@@ -336,7 +336,19 @@ namespace UnityEngine
     {
         GameObject m_gameObject;
         internal void Attach(GameObject go) { m_gameObject = go; }
-        internal object CloneRaw() { return MemberwiseClone(); }
+        /// <summary>A copy as Instantiate makes it: serialized fields carry over; the scripts' other
+        /// fields and the engine's own state (lifecycle flags, coroutines, invokes) start fresh.</summary>
+        internal object CloneRaw()
+        {
+            var copy = MemberwiseClone();
+            var fresh = Activator.CreateInstance(GetType(), true);
+            var serialized = new HashSet<FieldInfo>(Serialization.Fields(GetType()));
+            for (Type t = GetType(); t != typeof(Component); t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if ((t.Assembly != typeof(Component).Assembly && !serialized.Contains(f)) || t == typeof(MonoBehaviour) || (t == typeof(Behaviour) && f.Name != "m_enabled"))
+                        f.SetValue(copy, f.GetValue(fresh));
+            return copy;
+        }
         public GameObject gameObject { get { return m_gameObject; } }
         public Transform transform { get { return m_gameObject.transform; } }
         public override string name { get { return m_gameObject.name; } set { m_gameObject.name = value; } }
