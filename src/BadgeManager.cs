@@ -75,7 +75,7 @@ public class BadgeManager : UI_Singleton<BadgeManager> {
             var nextData = AwakenTable.GetData(SMUser.Instance.EquipCharacter.AwakenData.Next);
             if (nextData)
             {
-                b = DH_Singleton<InventoryManager>.Instance.CheckMaterialWithRecipe(RecipeTable.GetData(nextData.RecipeID));
+                b = DH_Singleton<InventoryManager>.Instance.CheckMaterialWithRecipe(RecipeTable.GetData(nextData.RecipeID), false);
             }
         }
         if (m_awaken)

@@ -110,7 +110,7 @@ public class GearTests : GameTest
 
 		Give(RewardType.Gold, 0, 500); Give(RewardType.Material, 2, 1); Give(RewardType.Item, 1, 1);
 		Run("click ShopInducePopup.onClickCancel", "click AwakeningUI.onClickAwaken", "wait 5");
-		Assert.Equal(step + 1, character.AwakenData.id);
+		Assert.Equal(step + 1, SMUser.Instance.EquipCharacter.AwakenData.id);
 		Assert.Equal(0, Wealth.Instance.Gold);
 	}
 }
