@@ -44,14 +44,21 @@ public class Host
 	}
 
 	/// <summary>Calls the public handler on the newest active component of that class (or on the
-	/// object of that name), as a wired button does.</summary>
+	/// object of that name), as a wired button does; `Name[i]` picks the i-th from the top.</summary>
 	public void Click(string target, string[] args)
 	{
-		int dot = target.LastIndexOf('.');
+		int dot = target.LastIndexOf('.'), index = -1;
 		string name = target.Substring(0, dot), method = target.Substring(dot + 1);
+		if (name.EndsWith("]"))
+		{
+			int open = name.IndexOf('[');
+			index = int.Parse(name.Substring(open + 1, name.Length - open - 2));
+			name = name.Substring(0, open);
+		}
 		Func<MonoBehaviour, MethodInfo> handler = c => c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
 			.FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
-		var component = Active().LastOrDefault(c => (c.GetType().Name == name || c.name == name) && handler(c) != null);
+		var found = Active().Where(c => (c.GetType().Name == name || c.name == name) && handler(c) != null).ToList();
+		var component = index < 0 ? found.LastOrDefault() : found.ElementAtOrDefault(index);
 		if (component == null) { m_out.WriteLine("no active " + target); return; }
 		var m = handler(component);
 		var values = m.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
