@@ -1,14 +1,19 @@
 // What the scene files would hold: each scene's root components, the entries of their lists and
 // the tween callbacks that the editor wires. Everything else is filled in as a scene load does.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 public static class Scenes
 {
 	public const int QUICK_SLOTS = 4;
 
+	static readonly List<GameObject> s_roots = new List<GameObject>();
+
+	/// <summary>Builds the scene with its objects asleep, joins them, then wakes them, as a load does.</summary>
 	public static void Build(string name)
 	{
+		s_roots.Clear();
 		switch (name)
 		{
 			case "Prologue": Prologue(); break;
@@ -17,11 +22,22 @@ public static class Scenes
 			case "Challenge": Challenge(); break;
 			default: Debug.LogError("no scene " + name); break;
 		}
+		foreach (var root in s_roots) root.SetActive(true);
+	}
+
+	/// <summary>Points a reference at the scene's own object, dropping the stand-in that the load made for it.</summary>
+	static T Link<T>(T made, T target) where T : Component
+	{
+		if (made && made != target) UnityEngine.Object.Destroy(made.gameObject);
+		return target;
 	}
 
 	static T Root<T>() where T : Component
 	{
-		return new GameObject(typeof(T).Name).AddComponent<T>();
+		var go = new GameObject(typeof(T).Name);
+		go.SetActive(false);
+		s_roots.Add(go);
+		return go.AddComponent<T>();
 	}
 
 	static T[] Children<T>(Transform parent, int count, Action<T, int> init = null) where T : Component
@@ -69,7 +85,7 @@ public static class Scenes
 				break;
 			case "CharacterEnchantPopup":
 				var enchant = go.GetComponent<CharacterEnchantPopup>();
-				enchant.m_cells = Children<CharacterEnchantCell>(enchant, 5, (c, i) => { c.enchantType = (StatusType)i; c.m_popup = enchant; });
+				enchant.m_cells = Children<CharacterEnchantCell>(enchant, 5, (c, i) => { c.enchantType = (StatusType)i; c.m_popup = Link(c.m_popup, enchant); });
 				break;
 			case "InventoryPopup":
 				var inventory = go.GetComponent<InventoryPopup>();
@@ -160,7 +176,7 @@ public static class Scenes
 	static void QuickSlots(QuickSlotUI slots, QuickSlotUI.Type type)
 	{
 		slots.type = type;
-		slots.m_cells = Children<QuickSlotCell>(slots, QUICK_SLOTS, (c, i) => { c.Index = i; c.m_quickSlotUI = slots; });
+		slots.m_cells = Children<QuickSlotCell>(slots, QUICK_SLOTS, (c, i) => { c.Index = i; c.m_quickSlotUI = Link(c.m_quickSlotUI, slots); });
 	}
 
 	static void Units(UnitUI unit)
@@ -182,8 +198,12 @@ public static class Scenes
 	static void Challenge()
 	{
 		Root<BadgeManager>();
+		Item<DropEffectObject>(Root<DropEffectManager>().m_itemObject);
 		var layer = Root<ChallengeLayer>();
-		layer.m_lobbyUI.m_challengeLayer = layer;
+		layer.m_lobbyUI.m_challengeLayer = Link(layer.m_lobbyUI.m_challengeLayer, layer);
 		Units(layer.m_unitUI);
+		// The enemy points lie a screen apart and the walk to the next one takes about a second.
+		layer.m_fixedParallaxNode.Width = 600f;
+		layer.m_fixedParallaxNode.Speed = 3000f;
 	}
 }

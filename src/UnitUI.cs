@@ -171,8 +171,10 @@ public class UnitUI : RHMonoBehaviour
 		play(m_unitSpine, "idle", true, null);
 	}
 
+	// A dead unit keeps its die clip: a hit or attack landing with the killing blow plays nothing.
 	public void HitAnimation(Action completeCallback, int hitCount = 0, bool playSound = true)
 	{
+		if (unit && unit.isDeath) return;
 		play(m_unitSpine, "hit", false, () =>
 		{
 			if (null != completeCallback) completeCallback();
@@ -182,6 +184,7 @@ public class UnitUI : RHMonoBehaviour
 
 	public void AttackAnimation(Action completeCallback)
 	{
+		if (unit && unit.isDeath) return;
 		play(m_unitSpine, "attack", false, () =>
 		{
 			if (null != OnHit) OnHit(unit, false);
