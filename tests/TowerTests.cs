@@ -1,0 +1,50 @@
+using UnityEngine;
+using Xunit;
+
+public class TowerTests : GameTest
+{
+	[Fact]
+	public void WinClearsTheFloorPaysAndOpensTheNext()
+	{
+		FinishTutorial();
+		Start("Lobby");
+		SMUser.Instance.EquipCharacter.EquipWeapon(InventoryManager.Instance.GetDefaultWeapon());
+		Wealth.Instance.AddTowerTicket(1);
+		int clears = SMUser.Instance.GetTowerClear(1);
+		long tickets = Wealth.Instance.TowerTicket, gold = Wealth.Instance.Gold;
+
+		Run("click LobbyUI.onClickChallenge", "wait 2");
+		Assert.Equal("Challenge", Engine.ActiveScene);
+		string shown = Run("click TowerEnterPopup.onClickStart", "wait 8", "click ChallengeLobbyUI.onClickAutoBattle", "wait 60", "show");
+
+		Assert.Equal(tickets - 1, Wealth.Instance.TowerTicket);
+		Assert.Equal(clears + 1, SMUser.Instance.GetTowerClear(1));
+		Assert.Contains("TowerResultPopup(Clone)/goldValueLabel", shown);
+		Assert.True(Wealth.Instance.Gold > gold);
+
+		Run("click TowerResultPopup.onClickClose", "wait 2");
+		Assert.Equal("Lobby", Engine.ActiveScene);
+	}
+
+	[Fact]
+	public void HellBossBeatsTheHeroAndRetryNeedsATicket()
+	{
+		FinishTutorial();
+		Start("Lobby");
+		SMUser.Instance.EquipCharacter.EquipWeapon(InventoryManager.Instance.GetDefaultWeapon());
+		Wealth.Instance.UseTowerTicket(Wealth.Instance.TowerTicket);
+		Wealth.Instance.AddTowerTicket(1);
+		int clears = SMUser.Instance.GetTowerClear(1);
+		Start("Challenge");
+
+		string shown = Run("wait 1", "click ChoiceStageLevelCell[3].onClick", "click TowerEnterPopup.onClickStart", "wait 8",
+			"click ChallengeLobbyUI.onClickAutoBattle", "wait 90", "show");
+
+		Assert.Equal(clears, SMUser.Instance.GetTowerClear(1));
+		Assert.NotNull(Object.FindObjectOfType<TowerResultPopup>());
+		Assert.Equal(0, Wealth.Instance.TowerTicket);
+
+		shown = Run("click TowerResultPopup.onClickRetry", "wait 2", "click TowerEnterPopup.onClickStart", "show");
+		Assert.Contains(LangPack.Get("LackTicket"), shown);
+	}
+}
