@@ -1,5 +1,6 @@
 // The engine's part of the start: runs frames and the typed commands `click Component.method
-// [args]`, `tap` (a touch on the screen), `wait SECONDS`, `scene NAME`, `show` and `quit`.
+// [args]`, `tap` (a touch on the screen), `type TEXT` (into the input field),
+// `wait SECONDS`, `scene NAME`, `show` and `quit`.
 // Tests drive the game through it too.
 using System;
 using System.IO;
@@ -35,6 +36,7 @@ public class Host
 			case "click": Click(parts[1], parts.Skip(2).ToArray()); Engine.Tick(FRAME); break;
 			case "wait": Engine.Run(float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture), FRAME); break;
 			case "scene": Engine.LoadScene(parts[1]); Engine.Tick(FRAME); break;
+			case "type": Type(line.Trim().Substring(4).Trim()); break;
 			case "tap": Input.Press(); Engine.Tick(FRAME); Input.Release(); Engine.Tick(FRAME); break;
 			case "show": Show(); break;
 			case "quit": Engine.QuitRequested = true; return false;
@@ -63,6 +65,14 @@ public class Host
 		var m = handler(component);
 		var values = m.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
 		m.Invoke(component, values);
+	}
+
+	/// <summary>What the keyboard does: the newest active input field takes the text.</summary>
+	void Type(string text)
+	{
+		var input = Active().OfType<UIInput>().LastOrDefault();
+		if (input == null) m_out.WriteLine("no active input");
+		else input.value = text;
 	}
 
 	static object Convert(string s, Type t)

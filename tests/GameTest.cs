@@ -33,6 +33,27 @@ public abstract class GameTest
 		TutorialManager.Instance.CompleteTowerMoveTutorial();
 	}
 
+	/// <summary>Runs the example as its own process on the player data in dataDir, as a player
+	/// starts the game, and returns what it printed.</summary>
+	protected static string RunExample(string dataDir, string scene, params string[] commands)
+	{
+		var info = new System.Diagnostics.ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Example.dll") + "\" " + scene)
+		{
+			RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
+		};
+		info.Environment["UNITY_DATA"] = dataDir;
+		using (var process = System.Diagnostics.Process.Start(info))
+		{
+			var error = process.StandardError.ReadToEndAsync();
+			foreach (string command in commands) process.StandardInput.WriteLine(command);
+			process.StandardInput.WriteLine("quit");
+			string text = process.StandardOutput.ReadToEnd();
+			process.WaitForExit();
+			Assert.True(process.ExitCode == 0, error.Result);
+			return text;
+		}
+	}
+
 	/// <summary>Runs the commands and returns what they printed.</summary>
 	protected string Run(params string[] commands)
 	{

@@ -71,7 +71,8 @@ public class UM_GameServiceManager : SA.Common.Pattern.Singleton<UM_GameServiceM
 {
     public static event Action OnPlayerConnected, OnPlayerDisconnected;
     public bool IsConnected { get; private set; }
-    public void Connect() { IsConnected = true; OnPlayerConnected?.Invoke(); }
+    /// <summary>Signs in; as with the real service, the connected event comes a frame later.</summary>
+    public void Connect() { IsConnected = true; UnityEngine.Engine.After(0f, () => OnPlayerConnected?.Invoke()); }
     public void Disconnect() { IsConnected = false; OnPlayerDisconnected?.Invoke(); }
     /// <summary>Leaderboards kept here: the best score per board; a submit needs a connection.</summary>
     public static readonly Dictionary<string, long> Leaderboards = new Dictionary<string, long>();

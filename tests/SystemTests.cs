@@ -1,0 +1,104 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Coupon, language, help and common popups, tutorials, patch info and saving.
+public class SystemTests : GameTest
+{
+	static string NewPlayer()
+	{
+		return Path.Combine(Path.GetTempPath(), "idlegame-player-" + Guid.NewGuid().ToString("N"));
+	}
+
+	string Coupon(string code)
+	{
+		return Run("click LobbyUI.onClickSetting", "click SettingPopup.onClickCoupon", "type " + code, "click CouponPopup.onClick", "wait 1", "show");
+	}
+
+	[Fact]
+	public void CouponPaysOncePerTypeInsideItsDates()
+	{
+		FinishTutorial();
+		Start("Lobby");
+		long gold = Wealth.Instance.Gold;
+
+		Assert.Contains(LangPack.Get("CouponSuccess"), Coupon("GOLDGIFT"));
+		Assert.Equal(gold + 100, Wealth.Instance.Gold);
+		Assert.Contains(LangPack.Get("CouponSuccessAlready"), Coupon("WELCOME2026"));
+		Assert.Contains(LangPack.Get("CouponErrorDate"), Coupon("OLDCODE"));
+		Assert.Contains(LangPack.Get("CouponErrorNumber"), Coupon("NOSUCHCODE"));
+		Assert.Equal(gold + 100, Wealth.Instance.Gold);
+	}
+
+	[Fact]
+	public void LanguageSwitchChangesLabelsAndIsKept()
+	{
+		string player = NewPlayer();
+		string korean = RunExample(player, "Lobby", "wait 1", "show");
+		Assert.Contains("PotionButtonUI0/nameLabel: 물약 이름 1", korean);
+
+		string english = RunExample(player, "Lobby", "wait 1", "click LobbyUI.onClickSetting", "click SettingPopup.onClickLanguage", "show");
+		Assert.Contains("PotionButtonUI0/nameLabel: Potion name 1", english);
+
+		Assert.Contains("PotionButtonUI0/nameLabel: Potion name 1", RunExample(player, "Lobby", "wait 1", "show"));
+	}
+
+	[Fact]
+	public void TutorialStepsAdvanceByTapsAndResumeAfterARestart()
+	{
+		string player = NewPlayer();
+		string first = RunExample(player, "Lobby", "wait 1", "show", "click TutorialTouchGuidePopup.onClickFinger", "wait 3", "show");
+		Assert.Contains("textLabel: 몬스터를 터치해서 공격하세요", first);
+		Assert.Contains("textLabel: 물약을 사용하면 자동 공격이 켜집니다", first);
+
+		string again = RunExample(player, "Lobby", "wait 1", "show", "click TutorialTouchGuidePopup.onClickFinger", "wait 1", "show", "click TutorialTouchGuidePopup.onClickEmpty");
+		Assert.Contains("textLabel: 물약을 사용하면 자동 공격이 켜집니다", again);
+		Assert.Contains("textLabel: 좋아요! 이제 혼자 해보세요", again);
+		// The lobby steps are done for good; the one-off pointer to the tower follows.
+		string third = RunExample(player, "Lobby", "wait 1", "show");
+		Assert.DoesNotContain("좋아요!", third);
+		Assert.Contains("textLabel: 탑에 도전하세요", third);
+	}
+
+	[Fact]
+	public void HelpAndCommonPopupsShowTheirTextAndAnswer()
+	{
+		FinishTutorial();
+		Start("Challenge");
+		string shown = Run("wait 1", "click TowerEnterPopup.onClickHelp", "show");
+		Assert.Contains(LangPack.Get("Help_3"), shown);
+
+		bool yes = false;
+		PopupUI.ShowPopup(PopupType.CommonYesNoPopup, new CommonYesNoPopupData(LangPack.Get("TowerEndPopupDesc"), "YES", "NO"), () => yes = true);
+		Assert.Contains(LangPack.Get("TowerEndPopupDesc"), Run("show"));
+		Run("click CommonYesNoPopup.onClickOk");
+		Assert.True(yes);
+	}
+
+	[Fact]
+	public void PatchListIsSavedAndACachedTableWins()
+	{
+		Lorneren.PatchManager.CheckPatch(new JSONObject("{\"entityVersions\":[{\"name\":\"Pets\",\"url\":\"http://127.0.0.1/Pets\",\"version\":\"2\"}],\"assetVersions\":[]}"));
+		var saved = new Lorneren.VersionInfo();
+		Assert.Contains("\"name\":\"Pets\"", File.ReadAllText(saved.fullPath));
+
+		File.WriteAllText(Path.Combine(Path.GetDirectoryName(saved.fullPath), "Pets"), "[{\"ID\":9,\"Name\":\"Pets_Name_1\",\"Descript\":\"\"}]");
+		new PetTable().loadDatas();
+		Assert.NotNull(PetTable.GetData(9));
+	}
+
+	[Fact]
+	public void PlayerDataIsTheSameAfterQuitAndStart()
+	{
+		string player = NewPlayer();
+		string before = RunExample(player, "Lobby", "wait 1", "click TutorialTouchGuidePopup.onClickFinger", "wait 3",
+			"click TutorialTouchGuidePopup.onClickFinger", "wait 1", "click TutorialTouchGuidePopup.onClickEmpty", "wait 10", "show");
+		string after = RunExample(player, "Lobby", "show");
+
+		Func<string, string[]> kept = text => text.Split('\n').Where(l => l.Contains("countLabel") || l.Contains("valueLabel") || l.Contains("weaponNameLabel")).Distinct().ToArray();
+		Assert.NotEmpty(kept(before));
+		Assert.Equal(kept(before), kept(after));
+	}
+}
