@@ -1,6 +1,6 @@
 // The engine's part of the start: runs frames and the typed commands `click Component.method
 // [args]`, `tap` (a touch on the screen), `type TEXT` (into the input field),
-// `wait SECONDS`, `scene NAME`, `show` and `quit`.
+// `back` (the device's back key), `wait SECONDS`, `scene NAME`, `show` and `quit`.
 // Tests drive the game through it too.
 using System;
 using System.IO;
@@ -37,6 +37,7 @@ public class Host
 			case "wait": Engine.Run(float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture), FRAME); break;
 			case "scene": Engine.LoadScene(parts[1]); Engine.Tick(FRAME); break;
 			case "type": Type(line.Trim().Substring(4).Trim()); break;
+			case "back": Input.PressKey(KeyCode.Escape); Engine.Tick(FRAME); break;
 			case "tap": Input.Press(); Engine.Tick(FRAME); Input.Release(); Engine.Tick(FRAME); break;
 			case "show": Show(); break;
 			case "quit": Engine.QuitRequested = true; return false;

@@ -79,6 +79,7 @@ public static class Scenes
 			case "TowerEnterPopup":
 				var tower = go.GetComponent<TowerEnterPopup>();
 				tower.m_towerPositions = Array.ConvertAll(Children<Transform>(tower, TowerTable.Datas.Count), t => t.transform);
+				Item<dhUIButton>(tower.m_scrollViewGrid.scrollViewItem);
 				tower.m_stageLevelCells = Children<ChoiceStageLevelCell>(tower, Enum.GetValues(typeof(StageLevel)).Length - 1, (c, i) => c.index = i);
 				tower.m_validWeaponCells = Children<SimpleWeaponCell>(tower, 4);
 				tower.m_gainMaterialCells = Children<SimpleMaterialCell>(tower, 4);

@@ -181,7 +181,10 @@ public class LobbyUI : UI_Singleton<LobbyUI>
 	
 	// Update is called once per frame
 	void Update () {
-	
+		// The device's back key asks before quitting (QuitPopup).
+		if (Input.GetKeyDown(KeyCode.Escape)) {
+			PopupUI.ShowPopup(PopupType.QuitPopup);
+		}
 	}
 
 	/// <summary>

@@ -47,4 +47,38 @@ public class TowerTests : GameTest
 		shown = Run("click TowerResultPopup.onClickRetry", "wait 2", "click TowerEnterPopup.onClickStart", "show");
 		Assert.Contains(LangPack.Get("LackTicket"), shown);
 	}
+
+	[Fact]
+	public void LastFloorPlaysTheEndingOnce()
+	{
+		FinishTutorial();
+		Start("Lobby");
+		InventoryManager.Instance.AddWeapon(WeaponTable.GetData(3));
+		Wealth.Instance.AddTowerTicket(2);
+		Start("Challenge");
+
+		string shown = Run("wait 1", "click scrollViewItem(Clone)[0].onClick", "click TowerEnterPopup.onClickSelectWeapon", "click SelectWeaponPopup.onClickSelect",
+			"click TowerEnterPopup.onClickStart", "wait 8", "click ChallengeLobbyUI.onClickAutoBattle", "wait 60", "show");
+		Assert.Contains("EndingPopup(Clone)/typewriter/label: " + LangPack.Get("EndingDesc_1"), shown);
+		Assert.True(SMUser.Instance.isEndingPlay);
+
+		Run("click EndingPopup.onClick", "wait 3");
+		Assert.Equal(1, SMUser.Instance.GetTowerClear(10));
+		shown = Run("click TowerResultPopup.onClickRetry", "wait 2", "click TowerEnterPopup.onClickStart", "wait 8", "wait 60", "show");
+		Assert.DoesNotContain("EndingPopup", shown);
+		Assert.Equal(2, SMUser.Instance.GetTowerClear(10));
+	}
+
+	[Fact]
+	public void BackKeyAsksAndQuitSavesTheConnectTime()
+	{
+		FinishTutorial();
+		Start("Lobby");
+		PlayerPrefs.DeleteKey("SaveLastConnectTimeKey");
+
+		Run("back", "click QuitPopup.onClick");
+
+		Assert.True(Engine.QuitRequested);
+		Assert.NotEqual("", PlayerPrefs.GetString("SaveLastConnectTimeKey", ""));
+	}
 }

@@ -62,6 +62,8 @@ namespace UnityEngine
     }
 
     /// <summary>Pointer state, set by the host for the frame it runs next.</summary>
+    public enum KeyCode { Escape }
+
     public static class Input
     {
         static readonly bool[] s_held = new bool[3], s_down = new bool[3], s_up = new bool[3];
@@ -71,9 +73,13 @@ namespace UnityEngine
         public static bool GetMouseButton(int b) { return s_held[b]; }
         public static int touchCount { get { return s_held[0] ? 1 : 0; } }
         public static Touch GetTouch(int i) { return new Touch { position = mousePosition, phase = s_down[0] ? TouchPhase.Began : s_up[0] ? TouchPhase.Ended : TouchPhase.Stationary }; }
+        static readonly HashSet<KeyCode> s_keysDown = new HashSet<KeyCode>();
+        public static bool GetKeyDown(KeyCode key) { return s_keysDown.Contains(key); }
+        /// <summary>The host presses a key (the device's back button is Escape) for one frame.</summary>
+        public static void PressKey(KeyCode key) { s_keysDown.Add(key); }
         public static void Press(int b = 0) { s_held[b] = true; s_down[b] = true; }
         public static void Release(int b = 0) { s_held[b] = false; s_up[b] = true; }
-        internal static void EndFrame() { Array.Clear(s_down, 0, 3); Array.Clear(s_up, 0, 3); }
+        internal static void EndFrame() { Array.Clear(s_down, 0, 3); Array.Clear(s_up, 0, 3); s_keysDown.Clear(); }
     }
 
     /// <summary>Key-value player data, written through to persistentDataPath/playerprefs.json.</summary>
