@@ -8,7 +8,7 @@ using UnityEngine;
 public static class PlayerPrefsManager
 {
 	const string MUSIC_KEY = "SaveMusicKey";
-	const string LANG_KEY = "SaveLangKey";
+	const string LANG_KEY = "LangType";	// the key LangPack checks for a saved choice
 
 	public static bool IsOnMusic()
 	{
