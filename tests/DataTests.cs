@@ -31,4 +31,20 @@ public class DataTests : GameTest
 		LangPack.ChangeLangType(LangPack.LangType.KOR);
 		Assert.Equal("골드가 부족합니다", LangPack.Get("LackGold"));
 	}
+
+	[Fact]
+	public void WealthAndWeaponsComeBackFromTheSavedData()
+	{
+		SMUser.Instance.GainReward(new RewardResult(RewardType.Gold, 0, 0, 123));
+		SMUser.Instance.GainReward(new RewardResult(RewardType.Diamond, 0, 0, 7));
+		Weapon weapon = InventoryManager.Instance.AddWeapon(WeaponTable.GetData(2));
+
+		var wealth = new Wealth();
+		var inventory = new InventoryManager();
+		inventory.LoadWeapon();
+
+		Assert.Equal(Wealth.Instance.Gold, wealth.Gold);
+		Assert.Equal(Wealth.Instance.Cash, wealth.Cash);
+		Assert.Equal(weapon.Attack, inventory.GetWeapon(weapon.Key).Attack);
+	}
 }

@@ -84,8 +84,10 @@ public class SystemTests : GameTest
 		var saved = new Lorneren.VersionInfo();
 		Assert.Contains("\"name\":\"Pets\"", File.ReadAllText(saved.fullPath));
 
-		File.WriteAllText(Path.Combine(Path.GetDirectoryName(saved.fullPath), "Pets"), "[{\"ID\":9,\"Name\":\"Pets_Name_1\",\"Descript\":\"\"}]");
-		new PetTable().loadDatas();
+		string cached = Path.Combine(Path.GetDirectoryName(saved.fullPath), "Pets");
+		File.WriteAllText(cached, "[{\"ID\":9,\"Name\":\"Pets_Name_1\",\"Descript\":\"\"}]");
+		try { new PetTable().loadDatas(); }
+		finally { File.Delete(cached); }
 		Assert.NotNull(PetTable.GetData(9));
 	}
 
