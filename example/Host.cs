@@ -1,5 +1,5 @@
 // The engine's part of the start: runs frames and the typed commands `click Component.method
-// [args]`, `tap` (a touch on the screen), `type TEXT` (into the input field),
+// [args]`, `tap [NAME]` (a touch on the screen or on an object), `type TEXT` (into the input field),
 // `back` (the device's back key), `wait SECONDS`, `scene NAME`, `show` and `quit`.
 // Tests drive the game through it too.
 using System;
@@ -38,7 +38,7 @@ public class Host
 			case "scene": Engine.LoadScene(parts[1]); Engine.Tick(FRAME); break;
 			case "type": Type(line.Trim().Substring(4).Trim()); break;
 			case "back": Input.PressKey(KeyCode.Escape); Engine.Tick(FRAME); break;
-			case "tap": Input.Press(); Engine.Tick(FRAME); Input.Release(); Engine.Tick(FRAME); break;
+			case "tap": Tap(parts.Length > 1 ? parts[1] : null); break;
 			case "show": Show(); break;
 			case "quit": Engine.QuitRequested = true; return false;
 			default: m_out.WriteLine("unknown command: " + parts[0]); break;
@@ -66,6 +66,14 @@ public class Host
 		var m = handler(component);
 		var values = m.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
 		m.Invoke(component, values);
+	}
+
+	/// <summary>A touch on the screen, on the named object when one is given.</summary>
+	void Tap(string name)
+	{
+		var target = name == null ? null : Active().FirstOrDefault(c => c.name == name);
+		Input.mousePosition = target ? target.transform.position : Vector3.zero;
+		Input.Press(); Engine.Tick(FRAME); Input.Release(); Engine.Tick(FRAME);
 	}
 
 	/// <summary>What the keyboard does: the newest active input field takes the text.</summary>

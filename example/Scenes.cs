@@ -169,7 +169,13 @@ public static class Scenes
 		Item<BoxResultObject>(results.m_itemObject);
 		results.m_boxTransforms = Array.ConvertAll(Children<UIWidget>(results, Enum.GetValues(typeof(BoxType)).Length), w => w.transform);
 		results.m_potionScaleObjects = Children<ScaleObject>(results, PotionTable.Datas.Count);
-		Root<DecorationManager>();
+		var decoration = Root<DecorationManager>();
+		// The bird crosses the sky above the monster and is its own touch area.
+		decoration.m_startTrans.position = new Vector3(-600, 300, 0);
+		decoration.m_endTrans.position = new Vector3(600, 300, 0);
+		decoration.m_birdObject.tag = "AdBird";
+		decoration.m_birdObject.gameObject.AddComponent<Collider2D>().size = new Vector2(100, 100);
+		decoration.m_birdObject.gameObject.SetActive(false);
 		Item<DropEffectObject>(Root<DropEffectManager>().m_itemObject);
 		Root<GainEffectManager>();
 	}

@@ -70,4 +70,16 @@ public class LobbyTests : GameTest
 		Assert.Equal(adBoxes - 1, SMUser.Instance.GetBoxCount(4));
 		Assert.NotEqual(System.DateTime.MinValue, AdvertisementManager.LastOpenAdBoxTime);
 	}
+
+	[Fact]
+	public void TappedAdBirdPaysCashAfterTheVideo()
+	{
+		FinishTutorial();
+		Start("Lobby");
+		long cash = Wealth.Instance.Cash;
+
+		Run("click DecorationManager.PlayBird", "wait 1", "tap birdObject", "click CommonDiaRewardConfirmPopup.onClickOk");
+
+		Assert.Equal(cash + 10, Wealth.Instance.Cash);
+	}
 }

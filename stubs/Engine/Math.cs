@@ -124,12 +124,27 @@ namespace UnityEngine
         public Vector2 point;
     }
 
-    public class Collider2D : Behaviour { }
+    /// <summary>A touch area: a box of the given size around its object's position.</summary>
+    public class Collider2D : Behaviour
+    {
+        public Vector2 size = Vector2.one;
+        public bool OverlapPoint(Vector2 p)
+        {
+            Vector3 c = transform.position;
+            return Math.Abs(p.x - c.x) <= size.x / 2 && Math.Abs(p.y - c.y) <= size.y / 2;
+        }
+    }
 
     /// <summary>No physics world here: a ray meets no collider, which is what an open tap is.</summary>
     public static class Physics2D
     {
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) { return new RaycastHit2D { point = origin }; }
+        /// <summary>A ray into the screen: the active touch area under the point, if any.</summary>
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction)
+        {
+            foreach (var c in Object.FindObjectsOfType<Collider2D>())
+                if (c.isActiveAndEnabled && c.OverlapPoint(origin)) return new RaycastHit2D { point = origin, collider = c };
+            return new RaycastHit2D { point = origin };
+        }
     }
 
     public static class Mathf
