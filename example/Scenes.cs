@@ -112,6 +112,11 @@ public static class Scenes
 				shop.m_layers = new[] { Shop<ShopItemCell>(shop, ShopData.Type.Item), Shop<ShopTowerCell>(shop, ShopData.Type.Tower),
 					Shop<ShopDiaCell>(shop, ShopData.Type.Diamond), Shop<ShopPackageCell>(shop, ShopData.Type.Package), Shop<ShopGoldCell>(shop, ShopData.Type.Gold) };
 				break;
+			case "ShopTowerConfirmPopup":
+				var confirm = go.GetComponent<ShopTowerConfirmPopup>();
+				confirm.m_cellSprites = Children<UISprite>(confirm, 4);
+				confirm.m_cellNames = Children<UILabel>(confirm, 4);
+				break;
 			case "BuffListPopup": Item<BuffListCell>(go.GetComponent<BuffListPopup>().m_grid.scrollViewItem); break;
 			case "OfflineRewardPopup": Item<OfflineRewardCell>(go.GetComponent<OfflineRewardPopup>().m_grid.scrollViewItem); break;
 			case "PurchaseResultPopup": Item<PurchaseResultCell>(go.GetComponent<PurchaseResultPopup>().m_grid.scrollViewItem); break;

@@ -176,8 +176,9 @@ public class SMUser
 		gainRewards(data.RewardTypes, data.RewardIds, data.RewardValues, data.RewardRates, data.RewardOperationType == RewardOperationType.Random);
 	}
 
-	void gainRewards(RewardType[] types, int[] ids, int[] values, float[] rates, bool isRandom)
+	List<PurchaseResult> gainRewards(RewardType[] types, int[] ids, int[] values, float[] rates, bool isRandom)
 	{
+		List<PurchaseResult> granted = new List<PurchaseResult>();
 		float rand = UnityEngine.Random.value;
 		for (int i = 0; i < types.Length; i++)
 		{
@@ -188,9 +189,11 @@ public class SMUser
 					continue;
 			}
 			GainReward(new RewardResult(types[i], ids[i], 0, values[i]));
+			granted.Add(new PurchaseResult(types[i], ids[i], values[i]));
 			if (isRandom)
-				return;
+				break;
 		}
+		return granted;
 	}
 
 	/// <summary>Pays the price of count offers; false, with nothing spent, when it is short.</summary>
@@ -201,16 +204,25 @@ public class SMUser
 			: data.priceType == PriceType.Diamond ? Wealth.Instance.UseCash(price) : false;
 		if (!paid)
 			return false;
+		List<PurchaseResult> granted = new List<PurchaseResult>();
 		for (int i = 0; i < count; i++)
-			PurchaseShopCash(data);
+			granted.AddRange(grantOffer(data));
+		PopupUI.ShowPopup(PopupType.PurchaseResultPopup, new PurchaseResultPopupData(granted));
 		return true;
 	}
 
-	/// <summary>Grants one offer whose price is already paid: every reward, or one rolled for a random offer.</summary>
+	/// <summary>Grants one offer whose price is already paid and shows what it gave.</summary>
 	public void PurchaseShopCash(ShopData data)
 	{
-		if (data.rewardTypes != null)
-			gainRewards(data.rewardTypes, data.RewardIds, data.RewardValues, data.RewardRates, data.rewardProvideType == ShopData.RewardProvideType.Random);
+		PopupUI.ShowPopup(PopupType.PurchaseResultPopup, new PurchaseResultPopupData(grantOffer(data)));
+	}
+
+	/// <summary>Every reward of the offer, or one rolled for a random offer.</summary>
+	List<PurchaseResult> grantOffer(ShopData data)
+	{
+		if (data.rewardTypes == null)
+			return new List<PurchaseResult>();
+		return gainRewards(data.rewardTypes, data.RewardIds, data.RewardValues, data.RewardRates, data.rewardProvideType == ShopData.RewardProvideType.Random);
 	}
 
 	/// <summary>Keeps the bought extras.</summary>

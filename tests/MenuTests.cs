@@ -22,12 +22,28 @@ public class MenuTests : GameTest
 		string shown = Run("click LobbyUI.onClickShop", "show", "click ShopItemCell.onClick", "click CommonConfirmGoldPopup.onClickOk");
 		Assert.Contains("nameLabel: " + ShopTable.GetData(1).name, shown);
 		Assert.Equal(gold - 100, Wealth.Instance.Gold);
+		Assert.NotNull(Object.FindObjectOfType<PurchaseResultPopup>());
 		Assert.Equal(potions + 1, PotionManager.Instance.GetPotion(1).count);
 
 		Wealth.Instance.UseGold(Wealth.Instance.Gold);
 		shown = Run("click ShopItemCell.onClick", "click CommonConfirmGoldPopup.onClickOk", "show");
 		Assert.Contains(LangPack.Get("LackDia"), shown);
 		Assert.Equal(potions + 1, PotionManager.Instance.GetPotion(1).count);
+	}
+
+	[Fact]
+	public void TicketsAreCountedUpAndBoughtWithDiamonds()
+	{
+		FinishTutorial();
+		Start("Lobby");
+		Give(RewardType.Diamond, 0, 20);
+		long cash = Wealth.Instance.Cash, tickets = Wealth.Instance.TowerTicket;
+
+		Run("click LobbyUI.onClickShop", "click ShopTowerCell.onClick", "click CountingButtonUI.onPressPlus", "click CountingButtonUI.onReleasePlus",
+			"click ShopTowerConfirmPopup.onClick", "click CommonConfirmGoldPopup.onClickOk");
+
+		Assert.Equal(cash - 20, Wealth.Instance.Cash);
+		Assert.Equal(tickets + 10, Wealth.Instance.TowerTicket);
 	}
 
 	[Fact]
