@@ -117,9 +117,15 @@ public static class Scenes
 				confirm.m_cellSprites = Children<UISprite>(confirm, 4);
 				confirm.m_cellNames = Children<UILabel>(confirm, 4);
 				break;
-			case "BuffListPopup": Item<BuffListCell>(go.GetComponent<BuffListPopup>().m_grid.scrollViewItem); break;
-			case "OfflineRewardPopup": Item<OfflineRewardCell>(go.GetComponent<OfflineRewardPopup>().m_grid.scrollViewItem); break;
-			case "PurchaseResultPopup": Item<PurchaseResultCell>(go.GetComponent<PurchaseResultPopup>().m_grid.scrollViewItem); break;
+			case "WeaponInfoPopup":
+				var info = go.GetComponent<WeaponInfoPopup>();
+				info.m_cells = Children<SimpleMaterialCell>(info, 4, (c, i) => c.gameObject.SetActive(false));
+				info.m_towerCells = Children<SimpleMaterialCell>(info, 4, (c, i) => c.gameObject.SetActive(false));
+				break;
+			// These rows are copies that stay as they are made, so each template is a live, empty row.
+			case "BuffListPopup": go.GetComponent<BuffListPopup>().m_grid.scrollViewItem.AddComponent<BuffListCell>(); break;
+			case "OfflineRewardPopup": go.GetComponent<OfflineRewardPopup>().m_grid.scrollViewItem.AddComponent<OfflineRewardCell>(); break;
+			case "PurchaseResultPopup": go.GetComponent<PurchaseResultPopup>().m_grid.scrollViewItem.AddComponent<PurchaseResultCell>(); break;
 			case "WeaponEnchantPopup": Item<MaterialCell>(go.GetComponent<WeaponEnchantPopup>().m_listItemObject); break;
 			case "WeaponFactoryPopup": Item<MaterialCell>(go.GetComponent<WeaponFactoryPopup>().m_listItemObject); break;
 			case "RoulettePopup":

@@ -113,4 +113,20 @@ public class GearTests : GameTest
 		Assert.Equal(step + 1, SMUser.Instance.EquipCharacter.AwakenData.id);
 		Assert.Equal(0, Wealth.Instance.Gold);
 	}
+
+	[Fact]
+	public void WeaponInfoShowsWhereItsMaterialsDropAndBuffsAreListed()
+	{
+		FinishTutorial();
+		Start("Lobby");
+		SMUser.Instance.EquipCharacter.EquipWeapon(InventoryManager.Instance.GetDefaultWeapon());
+
+		Run("click LobbyUI.onClickInventory", "wait 1", "click InventoryWeaponLayer.onClickInfo");
+		// The first weapon's monster drops materials 1 and 2 from its boxes.
+		var info = Object.FindObjectOfType<WeaponInfoPopup>();
+		Assert.Equal(UnitTable.GetData(1).BoxOpenMaterials.Length, info.m_cells.Count(c => c.gameObject.activeSelf));
+
+		string shown = Run("click LobbyUI.onClickCharacterInfo", "click CharacterInfoPopup.onClickBuffList", "show");
+		Assert.Contains(string.Format(LangPack.Get("BuffListCellCollect"), WeaponTable.GetData(1).name, WeaponTable.GetData(1).GetCollectBuffDesc()), shown);
+	}
 }
