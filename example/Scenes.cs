@@ -2,6 +2,7 @@
 // the tween callbacks that the editor wires. Everything else is filled in as a scene load does.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public static class Scenes
@@ -23,13 +24,6 @@ public static class Scenes
 			default: Debug.LogError("no scene " + name); break;
 		}
 		foreach (var root in s_roots) root.SetActive(true);
-	}
-
-	/// <summary>Points a reference at the scene's own object, dropping the stand-in that the load made for it.</summary>
-	static T Link<T>(T made, T target) where T : Component
-	{
-		if (made && made != target) UnityEngine.Object.Destroy(made.gameObject);
-		return target;
 	}
 
 	static T Root<T>() where T : Component
@@ -86,7 +80,7 @@ public static class Scenes
 				break;
 			case "CharacterEnchantPopup":
 				var enchant = go.GetComponent<CharacterEnchantPopup>();
-				enchant.m_cells = Children<CharacterEnchantCell>(enchant, 5, (c, i) => { c.enchantType = (StatusType)i; c.m_popup = Link(c.m_popup, enchant); });
+				enchant.m_cells = Children<CharacterEnchantCell>(enchant, 5, (c, i) => { c.enchantType = (StatusType)i; c.m_popup = enchant; });
 				break;
 			case "InventoryPopup":
 				var inventory = go.GetComponent<InventoryPopup>();
@@ -109,13 +103,21 @@ public static class Scenes
 				break;
 			case "ShopPopup":
 				var shop = go.GetComponent<ShopPopup>();
+				// In the order of ShopPopup.ShopTabMenu.
 				shop.m_layers = new[] { Shop<ShopItemCell>(shop, ShopData.Type.Item), Shop<ShopTowerCell>(shop, ShopData.Type.Tower),
-					Shop<ShopDiaCell>(shop, ShopData.Type.Diamond), Shop<ShopPackageCell>(shop, ShopData.Type.Package), Shop<ShopGoldCell>(shop, ShopData.Type.Gold) };
+					Shop<ShopGoldCell>(shop, ShopData.Type.Gold), Shop<ShopDiaCell>(shop, ShopData.Type.Diamond), Shop<ShopPackageCell>(shop, ShopData.Type.Package) };
 				break;
 			case "ShopTowerConfirmPopup":
 				var confirm = go.GetComponent<ShopTowerConfirmPopup>();
 				confirm.m_cellSprites = Children<UISprite>(confirm, 4);
 				confirm.m_cellNames = Children<UILabel>(confirm, 4);
+				break;
+			case "HelpBookPopup":
+				// Three help pages in each language, blank art.
+				var book = go.GetComponent<HelpBookPopup>();
+				book.m_textures = new Texture[] { new Texture2D(), new Texture2D(), new Texture2D() };
+				book.m_textures_eng = new Texture[] { new Texture2D(), new Texture2D(), new Texture2D() };
+				book.m_toogleButtonB.m_selectObjects = Children<UISprite>(book.m_toogleButtonB, 3).Select(p => p.gameObject).ToArray();
 				break;
 			case "WeaponInfoPopup":
 				var info = go.GetComponent<WeaponInfoPopup>();
@@ -143,7 +145,9 @@ public static class Scenes
 	static ShopLayerUI Shop<T>(ShopPopup shop, ShopData.Type type) where T : AbstractShopCell
 	{
 		var layer = Child<ShopLayerUI>(shop);
+		layer.name = "ShopLayer" + type;
 		layer.type = type;
+		layer.gameObject.SetActive(false);
 		Item<T>(layer.m_scrollViewGrid.scrollViewItem);
 		return layer;
 	}
@@ -194,7 +198,7 @@ public static class Scenes
 	static void QuickSlots(QuickSlotUI slots, QuickSlotUI.Type type)
 	{
 		slots.type = type;
-		slots.m_cells = Children<QuickSlotCell>(slots, QUICK_SLOTS, (c, i) => { c.Index = i; c.m_quickSlotUI = Link(c.m_quickSlotUI, slots); });
+		slots.m_cells = Children<QuickSlotCell>(slots, QUICK_SLOTS, (c, i) => { c.Index = i; c.m_quickSlotUI = slots; });
 	}
 
 	static void Units(UnitUI unit)
@@ -218,7 +222,6 @@ public static class Scenes
 		Root<BadgeManager>();
 		Item<DropEffectObject>(Root<DropEffectManager>().m_itemObject);
 		var layer = Root<ChallengeLayer>();
-		layer.m_lobbyUI.m_challengeLayer = Link(layer.m_lobbyUI.m_challengeLayer, layer);
 		Units(layer.m_unitUI);
 		// The enemy points lie a screen apart and the walk to the next one takes about a second.
 		layer.m_fixedParallaxNode.Width = 600f;

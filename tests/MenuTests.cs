@@ -39,7 +39,7 @@ public class MenuTests : GameTest
 		Give(RewardType.Diamond, 0, 20);
 		long cash = Wealth.Instance.Cash, tickets = Wealth.Instance.TowerTicket;
 
-		Run("click LobbyUI.onClickShop", "click ShopTowerCell.onClick", "click CountingButtonUI.onPressPlus", "click CountingButtonUI.onReleasePlus",
+		Run("click LobbyUI.onClickShop", "click toggleButtons.onClickButton 1", "click ShopTowerCell.onClick", "click CountingButtonUI.onPressPlus", "click CountingButtonUI.onReleasePlus",
 			"click ShopTowerConfirmPopup.onClick", "click CommonConfirmGoldPopup.onClickOk");
 
 		Assert.Equal(cash - 20, Wealth.Instance.Cash);
@@ -52,7 +52,7 @@ public class MenuTests : GameTest
 		FinishTutorial();
 		Start("Lobby");
 		long cash = Wealth.Instance.Cash;
-		Run("click LobbyUI.onClickShop", "click ShopDiaCell.onClick", "wait 1");
+		Run("click LobbyUI.onClickShop", "click toggleButtons.onClickButton 3", "click ShopDiaCell.onClick", "wait 1");
 		Assert.Equal(cash, Wealth.Instance.Cash);
 
 		OneStore.Onestore_IapCallManager.Paid = true;

@@ -296,7 +296,8 @@ namespace UnityEngine
 
         internal static void Fill(Component c)
         {
-            if (s_depth >= MaxDepth) return;
+            // Past MaxDepth no more objects are made, but strings and lists are never null.
+            bool deep = s_depth >= MaxDepth;
             s_depth++;
             try
             {
@@ -307,8 +308,10 @@ namespace UnityEngine
                     if (ft == typeof(string)) f.SetValue(c, "");
                     else if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
                     else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
+                    else if (deep) continue;
                     else if (ft == typeof(GameObject)) f.SetValue(c, Child(c, f.Name).gameObject);
                     else if (ft == typeof(Transform)) f.SetValue(c, Child(c, f.Name));
+                    else if (typeof(Component).IsAssignableFrom(ft) && Owner(c, ft) != null) f.SetValue(c, Owner(c, ft));
                     else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)
                         f.SetValue(c, Child(c, f.Name).gameObject.AddComponent(ft));
                     else if (typeof(Object).IsAssignableFrom(ft) && !ft.IsAbstract && ft.GetConstructor(Type.EmptyTypes) != null)
@@ -320,6 +323,17 @@ namespace UnityEngine
                 }
             }
             finally { s_depth--; }
+        }
+
+        /// <summary>A reference to a type that an enclosing object carries points back at it.</summary>
+        static Component Owner(Component c, Type type)
+        {
+            for (var t = c.transform.parent; t != null; t = t.parent)
+            {
+                var owner = t.GetComponent(type);
+                if (owner != null) return owner;
+            }
+            return null;
         }
 
         static Transform Child(Component c, string name)
