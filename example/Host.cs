@@ -26,8 +26,15 @@ public class Host
 		Engine.Tick(FRAME);
 	}
 
-	/// <summary>Runs one command line; false after quit.</summary>
+	/// <summary>Runs one command line; false after quit. A script error is reported, as the engine
+	/// logs it, and the game goes on.</summary>
 	public bool Execute(string line)
+	{
+		try { return Run(line); }
+		catch (TargetInvocationException e) { m_out.WriteLine("error: " + e.InnerException); return !Engine.QuitRequested; }
+	}
+
+	bool Run(string line)
 	{
 		var parts = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		if (parts.Length == 0) return true;
