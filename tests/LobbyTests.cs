@@ -69,6 +69,13 @@ public class LobbyTests : GameTest
 		Assert.Equal(boxes - 1, SMUser.Instance.GetBoxCount(1));
 		Assert.Equal(adBoxes - 1, SMUser.Instance.GetBoxCount(4));
 		Assert.NotEqual(System.DateTime.MinValue, AdvertisementManager.LastOpenAdBoxTime);
+
+		// Holding the box opens one at once and then one every 0.15 s until released.
+		for (int i = 0; i < 10; i++) SMUser.Instance.AddBox(new Box(BoxTable.GetData(1), 1, BoxRewardType.UnitDropRandom), i == 9);
+		boxes = SMUser.Instance.GetBoxCount(1);
+		Run("click ThumbnailBoxCell0.onPress", "wait 1", "click ThumbnailBoxCell0.onRelease");
+		Assert.True(SMUser.Instance.GetBoxCount(1) <= boxes - 3);
+		Assert.True(SMUser.Instance.GetBoxCount(1) > 0);
 	}
 
 	[Fact]
