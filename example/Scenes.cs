@@ -87,7 +87,10 @@ public static class Scenes
 				var weaponLayer = Child<InventoryWeaponLayer>(inventory);
 				QuickSlots(weaponLayer.m_quickSlotUI, QuickSlotUI.Type.Select);
 				Item<InventoryRowCell>(weaponLayer.m_ListView.m_itemPrefab).m_cells = Cells<InventoryWeaponCell>(weaponLayer.m_ListView.m_itemPrefab, InventoryLayer.DEFAULT_COL);
-				inventory.m_layers = new InventoryLayer[] { weaponLayer, Child<InventoryLayer>(inventory) };
+				var materialLayer = Child<InventoryMaterialLayer>(inventory);
+				Item<InventoryRowCell>(materialLayer.m_ListView.m_itemPrefab).m_cells = Cells<InventoryMaterialCell>(materialLayer.m_ListView.m_itemPrefab, InventoryLayer.DEFAULT_COL);
+				materialLayer.gameObject.SetActive(false);
+				inventory.m_layers = new InventoryLayer[] { weaponLayer, materialLayer };
 				break;
 			case "CollectPopup":
 				var collect = go.GetComponent<CollectPopup>();

@@ -32,6 +32,13 @@ public class GearTests : GameTest
 		Run("click InventoryWeaponCell" + weapons.IndexOf(third) + ".onClick", "click InventoryWeaponLayer.onClickDestroy");
 		Assert.DoesNotContain(third, InventoryManager.Instance.Weapons);
 
+		// The second tab lists materials and items with their counts.
+		SMUser.Instance.GainReward(new RewardResult(RewardType.Material, 2, 0, 3));
+		shown = Run("click menus.onClickButton 1", "wait 1", "show");
+		Assert.Contains("InventoryMaterialLayer0/materialInfoUI/nameLabel: " + MaterialTable.GetData(InventoryManager.Instance.Materials.Values.First(m => m.Count > 0).Data.id).name, shown);
+		Assert.Contains("InventoryMaterialCell", shown);
+		Run("click menus.onClickButton 0", "wait 1");
+
 		// The default weapon cannot be destroyed.
 		Run("click InventoryWeaponCell" + weapons.IndexOf(InventoryManager.Instance.GetDefaultWeapon()) + ".onClick", "click InventoryWeaponLayer.onClickDestroy");
 		Assert.NotNull(InventoryManager.Instance.GetDefaultWeapon());
