@@ -52,6 +52,15 @@ public class LobbyTests : GameTest
 
 		Run("wait 31");
 		Assert.False(potion.isUse);
+
+		// With auto on, the next potion follows when one runs out, while any are left.
+		SMUser.Instance.GainReward(new RewardResult(RewardType.Potion, 1, 0, 2));
+		count = potion.count;
+		Run("click PotionButtonUI0.onClickAuto", "wait 1");
+		Assert.True(potion.auto);
+		Run("click PotionButtonUI0.onClick", "wait 31");
+		Assert.True(potion.isUse);
+		Assert.Equal(count - 2, potion.count);
 	}
 
 	[Fact]
