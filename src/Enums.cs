@@ -2,7 +2,7 @@
  * Enumerations that the rows, managers and screens share. Table columns name their members, so
  * the names are the table values.
  */
-// Gold to Item index DropEffectObject's models in this order.
+// DropEffectObject indexes its drop models by these values, Gold to Item in this order.
 public enum RewardType
 {
 	None = -1,
