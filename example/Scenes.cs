@@ -80,7 +80,7 @@ public static class Scenes
 				break;
 			case "CharacterEnchantPopup":
 				var enchant = go.GetComponent<CharacterEnchantPopup>();
-				enchant.m_cells = Children<CharacterEnchantCell>(enchant, 5, (c, i) => { c.enchantType = (StatusType)i; c.m_popup = enchant; });
+				enchant.m_cells = Children<CharacterEnchantCell>(enchant, 5, (c, i) => c.enchantType = (StatusType)i);
 				break;
 			case "InventoryPopup":
 				var inventory = go.GetComponent<InventoryPopup>();
@@ -172,6 +172,7 @@ public static class Scenes
 
 	static void Lobby()
 	{
+		// The player and the tables load before the lobby's screens count their rows.
 		var user = SMUser.Instance;
 		Root<LobbyUI>();
 		var game = Root<GameLayer>();
@@ -201,7 +202,7 @@ public static class Scenes
 	static void QuickSlots(QuickSlotUI slots, QuickSlotUI.Type type)
 	{
 		slots.type = type;
-		slots.m_cells = Children<QuickSlotCell>(slots, QUICK_SLOTS, (c, i) => { c.Index = i; c.m_quickSlotUI = slots; });
+		slots.m_cells = Children<QuickSlotCell>(slots, QUICK_SLOTS, (c, i) => c.Index = i);
 	}
 
 	static void Units(UnitUI unit)
