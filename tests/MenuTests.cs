@@ -59,6 +59,13 @@ public class MenuTests : GameTest
 		try { Run("click ShopDiaCell.onClick", "wait 1"); }
 		finally { OneStore.Onestore_IapCallManager.Paid = false; }
 		Assert.Equal(cash + 100, Wealth.Instance.Cash);
+
+		// In the other store build a paid purchase still needs the receipt server, which refuses it.
+		Config.store = Config.Store.google;
+		BillingManager.Paid = true;
+		try { Run("click ShopDiaCell.onClick", "wait 2"); }
+		finally { BillingManager.Paid = false; Config.store = Config.Store.oneStore; }
+		Assert.Equal(cash + 100, Wealth.Instance.Cash);
 	}
 
 	[Fact]

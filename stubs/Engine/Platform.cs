@@ -5,6 +5,7 @@
 // scene loading handed to the host, attributes, and a plain Android bridge. Own code.
 using System;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
@@ -292,8 +293,10 @@ namespace UnityEngine
         public string error { get; private set; }
         public string text { get; private set; }
         public byte[] bytes { get; private set; }
-        public bool isDone { get { return m_done; } }
-        public override bool keepWaiting { get { return !m_done; } }
+        Task m_request;
+        // Frames here run faster than the clock, so a poll waits (at most the timeout) for the answer.
+        public bool isDone { get { m_request.Wait(s_client.Timeout); return m_done; } }
+        public override bool keepWaiting { get { return !isDone; } }
 
         public WWW(string url) : this(url, (byte[])null, null) { }
         public WWW(string url, WWWForm form) : this(url, form?.data, form?.headers) { }
@@ -307,7 +310,7 @@ namespace UnityEngine
                     foreach (var h in headers)
                         if (!req.Content.Headers.TryAddWithoutValidation(h.Key, h.Value)) req.Headers.TryAddWithoutValidation(h.Key, h.Value);
             }
-            s_client.SendAsync(req).ContinueWith(t =>
+            m_request = s_client.SendAsync(req).ContinueWith(t =>
             {
                 try
                 {
