@@ -4,11 +4,6 @@ using Xunit;
 
 public class FactoryTests : GameTest
 {
-	static void Give(RewardType type, int id, int value)
-	{
-		SMUser.Instance.GainReward(new RewardResult(type, id, 0, value));
-	}
-
 	[Fact]
 	public void CraftingPaysTheRecipeAndEquipsTheNewWeapon()
 	{

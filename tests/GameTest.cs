@@ -25,6 +25,12 @@ public abstract class GameTest
 		host.Start(scene);
 	}
 
+	/// <summary>Pays the player as a reward does.</summary>
+	protected static void Give(RewardType type, int id, int value)
+	{
+		SMUser.Instance.GainReward(new RewardResult(type, id, 0, value));
+	}
+
 	/// <summary>Plays the lobby tutorial to its end through its own steps, as a returning player has.</summary>
 	protected void FinishTutorial()
 	{

@@ -5,11 +5,6 @@ using Xunit;
 // Inventory, quick slots, weapon and character enchant, awaken.
 public class GearTests : GameTest
 {
-	static void Give(RewardType type, int id, int value)
-	{
-		SMUser.Instance.GainReward(new RewardResult(type, id, 0, value));
-	}
-
 	static Weapon NewWeapon(int id)
 	{
 		return InventoryManager.Instance.AddWeapon(WeaponTable.GetData(id));

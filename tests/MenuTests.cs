@@ -5,11 +5,6 @@ using Xunit;
 // Shop, collection, achievements, roulette and ranking, opened from the lobby.
 public class MenuTests : GameTest
 {
-	static void Give(RewardType type, int id, int value)
-	{
-		SMUser.Instance.GainReward(new RewardResult(type, id, 0, value));
-	}
-
 	[Fact]
 	public void ShopSellsForGoldAndRefusesWhenShort()
 	{
