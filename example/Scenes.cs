@@ -115,6 +115,12 @@ public static class Scenes
 				confirm.m_cellSprites = Children<UISprite>(confirm, 4);
 				confirm.m_cellNames = Children<UILabel>(confirm, 4);
 				break;
+			case "SettingPopup":
+				// Its title is a fixed caption that follows the language.
+				var title = Children<UILabel>(go.transform, 1)[0];
+				title.name = "titleLabel";
+				title.gameObject.AddComponent<LangPackUI>().key = "Setting";
+				break;
 			case "HelpBookPopup":
 				// Three help pages in each language, blank art.
 				var book = go.GetComponent<HelpBookPopup>();

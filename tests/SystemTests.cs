@@ -39,8 +39,10 @@ public class SystemTests : GameTest
 		string korean = RunExample(player, "Lobby", "wait 1", "show");
 		Assert.Contains("PotionButtonUI0/nameLabel: 물약 이름 1", korean);
 
-		string english = RunExample(player, "Lobby", "wait 1", "click LobbyUI.onClickSetting", "click SettingPopup.onClickLanguage", "show");
+		string english = RunExample(player, "Lobby", "wait 1", "click LobbyUI.onClickSetting", "wait 1", "show", "click SettingPopup.onClickLanguage", "show");
+		Assert.Contains("SettingPopup(Clone)/titleLabel: 설정", english);
 		Assert.Contains("PotionButtonUI0/nameLabel: Potion name 1", english);
+		Assert.Contains("SettingPopup(Clone)/titleLabel: Settings", english);
 
 		Assert.Contains("PotionButtonUI0/nameLabel: Potion name 1", RunExample(player, "Lobby", "wait 1", "show"));
 	}
