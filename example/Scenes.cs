@@ -203,6 +203,7 @@ public static class Scenes
 		decoration.m_birdObject.gameObject.SetActive(false);
 		Item<DropEffectObject>(Root<DropEffectManager>().m_itemObject);
 		Root<GainEffectManager>();
+		Root<dhUIDropDownMenuB>();
 	}
 
 	static void QuickSlots(QuickSlotUI slots, QuickSlotUI.Type type)
