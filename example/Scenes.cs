@@ -115,6 +115,11 @@ public static class Scenes
 				confirm.m_cellSprites = Children<UISprite>(confirm, 4);
 				confirm.m_cellNames = Children<UILabel>(confirm, 4);
 				break;
+			case "TutoriaButtonGuidePopup":
+				// The lobby's buttons it walks through: factory, tower, shop.
+				var guide = go.GetComponent<TutoriaButtonGuidePopup>();
+				guide.m_objects = Children<TutorialButtonObject>(guide, 3, (o, i) => o.gameObject.SetActive(false));
+				break;
 			case "SettingPopup":
 				// Its title is a fixed caption that follows the language.
 				var title = Children<UILabel>(go.transform, 1)[0];

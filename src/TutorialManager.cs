@@ -63,6 +63,14 @@ public class TutorialManager : DH_Singleton<TutorialManager>
 		if (data == null)
 			return;
 
+		// A button tutorial walks through the screen's buttons in its own popup, then moves on.
+		if (data.type == TutorialData.Type.ButtonTutorial)
+		{
+			HidePopup();
+			PopupUI.ShowPopup(PopupType.TutoriaButtonGuidePopup, new TutoriaButtonGuidePopupData(Next));
+			return;
+		}
+
 		TutorialTouchGuidePopup popup = openPopup();
 		if (popup)
 			popup.SetTutorial(data);

@@ -58,10 +58,16 @@ public class SystemTests : GameTest
 		string again = RunExample(player, "Lobby", "wait 1", "show", "click TutorialTouchGuidePopup.onClickFinger", "wait 1", "show", "click TutorialTouchGuidePopup.onClickEmpty");
 		Assert.Contains("textLabel: 물약을 사용하면 자동 공격이 켜집니다", again);
 		Assert.Contains("textLabel: 좋아요! 이제 혼자 해보세요", again);
+		// The last lobby step walks through the lobby's buttons, one tap each.
+		string third = RunExample(player, "Lobby", "wait 1", "click TutoriaButtonGuidePopup.onClickEmpty", "show",
+			"click TutorialButtonObject.onClick", "click TutoriaButtonGuidePopup.onClickEmpty", "click TutorialButtonObject.onClick",
+			"click TutoriaButtonGuidePopup.onClickEmpty", "click TutorialButtonObject.onClick", "click TutoriaButtonGuidePopup.onClickEmpty");
+		Assert.Contains("TutorialButtonObject0/textLabel: 무기를 만들려면 여기를 누르세요", third);
+
 		// The lobby steps are done for good; the one-off pointer to the tower follows.
-		string third = RunExample(player, "Lobby", "wait 1", "show");
-		Assert.DoesNotContain("좋아요!", third);
-		Assert.Contains("textLabel: 탑에 도전하세요", third);
+		string fourth = RunExample(player, "Lobby", "wait 1", "show");
+		Assert.DoesNotContain("TutoriaButtonGuidePopup", fourth);
+		Assert.Contains("textLabel: 탑에 도전하세요", fourth);
 	}
 
 	[Fact]
