@@ -242,5 +242,9 @@ public static class Scenes
 		// The enemy points lie a screen apart and the walk to the next one takes about a second.
 		layer.m_fixedParallaxNode.Width = 600f;
 		layer.m_fixedParallaxNode.Speed = 3000f;
+		// A background layer a screen wide scrolls behind them.
+		var background = Children<ParallaxNode>(layer.m_parallaxManager, 1)[0];
+		background.Width = 1136f;
+		background.Speed = 1000f;
 	}
 }
