@@ -120,6 +120,10 @@ public static class Scenes
 				var guide = go.GetComponent<TutoriaButtonGuidePopup>();
 				guide.m_objects = Children<TutorialButtonObject>(guide, 3, (o, i) => o.gameObject.SetActive(false));
 				break;
+			case "ShopInfoPopup": case "NoadsInfoPopup":
+				var offer = go.GetComponent<ShopInfoPopup>();
+				offer.m_cells = Children<ShopInfoCell>(offer, 4);
+				break;
 			case "SettingPopup":
 				// Its title is a fixed caption that follows the language.
 				var title = Children<UILabel>(go.transform, 1)[0];

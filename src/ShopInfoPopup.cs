@@ -1,5 +1,5 @@
 /*
- * Shows a cash package's rewards before it is bought; buying goes through the store the build
+ * Shows a cash package's rewards, a row each, before it is bought; buying goes through the store the build
  * targets, and a paid purchase refreshes the shop through the data's callback.
  */
 using System;
@@ -21,6 +21,8 @@ public class ShopInfoPopup : PopupUI
 {
 	public UILabel m_nameLabel;
 	public UILabel m_rewardLabel;
+	// One row per reward of the package; rows past the rewards are hidden.
+	public ShopInfoCell[] m_cells;
 
 	public override void Refresh()
 	{
@@ -29,6 +31,12 @@ public class ShopInfoPopup : PopupUI
 			return;
 		if (m_nameLabel) m_nameLabel.text = info.data.name;
 		if (m_rewardLabel) m_rewardLabel.text = info.data.RewardText;
+		for (int i = 0; i < m_cells.Length; i++)
+		{
+			bool shown = info.data.rewardTypes != null && i < info.data.rewardTypes.Length;
+			m_cells[i].gameObject.SetActive(shown);
+			if (shown) m_cells[i].Show(info.data.rewardTypes[i], info.data.RewardIds[i], info.data.RewardValues[i]);
+		}
 	}
 
 	public void onClickBuy()

@@ -50,6 +50,11 @@ public class MenuTests : GameTest
 		Run("click LobbyUI.onClickShop", "click toggleButtons.onClickButton 3", "click ShopDiaCell.onClick", "wait 1");
 		Assert.Equal(cash, Wealth.Instance.Cash);
 
+		// A package lists its rewards before it is bought.
+		string shown = Run("click toggleButtons.onClickButton 4", "click ShopPackageCell.onClickInfo", "show", "click ShopInfoPopup.onClickBuy", "click toggleButtons.onClickButton 3");
+		Assert.Contains("ShopInfoCell0/valueLabel: 50", shown);
+		Assert.Equal(cash, Wealth.Instance.Cash);
+
 		OneStore.Onestore_IapCallManager.Paid = true;
 		try { Run("click ShopDiaCell.onClick", "wait 1"); }
 		finally { OneStore.Onestore_IapCallManager.Paid = false; }
