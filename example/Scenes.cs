@@ -120,6 +120,10 @@ public static class Scenes
 				var guide = go.GetComponent<TutoriaButtonGuidePopup>();
 				guide.m_objects = Children<TutorialButtonObject>(guide, 3, (o, i) => o.gameObject.SetActive(false));
 				break;
+			case "AttendancePopup":
+				var attendance = go.GetComponent<AttendancePopup>();
+				attendance.m_cells = Children<AttendanceCell>(attendance, 7);
+				break;
 			case "ShopInfoPopup": case "NoadsInfoPopup":
 				var offer = go.GetComponent<ShopInfoPopup>();
 				offer.m_cells = Children<ShopInfoCell>(offer, 4);

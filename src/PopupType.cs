@@ -6,6 +6,7 @@ public enum PopupType
 {
 	None,
 	AchievementPopup,
+	AttendancePopup,
 	BossCaptionPopup,
 	BuffListPopup,
 	CharacterEnchantPopup,

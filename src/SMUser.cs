@@ -358,13 +358,13 @@ public class SMUser
 			done();
 	}
 
-	/// <summary>Claims today's attendance reward, once a day, and says so.</summary>
+	/// <summary>Claims today's attendance reward, once a day, and shows the calendar.</summary>
 	public void ShowAttendancePopup()
 	{
 		if (!AttendanceManager.Instance.ValidReward)
 			return;
 		AttendanceManager.Instance.GetReward();
-		PopupUI.ShowPopup(PopupType.CommonMessagePopup, new CommonMessagePopupData(LangPack.Get("Attendance"), LangPack.Get("AttendanceDesc")));
+		PopupUI.ShowPopup(PopupType.AttendancePopup);
 	}
 	#endregion
 

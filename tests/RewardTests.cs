@@ -43,5 +43,6 @@ public class RewardTests : GameTest
 		Start("Lobby");
 		Assert.Equal(1, AttendanceManager.Instance.LastRewardIndex);
 		Assert.Equal(gold + 200, Wealth.Instance.Gold);
+		Assert.Contains("AttendancePopup(Clone)/AttendanceCell1/valueLabel: 200", Run("click OfflineRewardPopup.onClickOk", "wait 1", "show"));
 	}
 }
