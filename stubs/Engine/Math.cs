@@ -135,7 +135,8 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>No physics world here: a ray meets no collider, which is what an open tap is.</summary>
+    /// <summary>No physics world here, only touch areas: a ray meets the one under the point, or none,
+    /// which is what an open tap is.</summary>
     public static class Physics2D
     {
         /// <summary>A ray into the screen: the active touch area under the point, if any.</summary>

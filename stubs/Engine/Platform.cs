@@ -62,9 +62,9 @@ namespace UnityEngine
         public int fingerId;
     }
 
-    /// <summary>Pointer state, set by the host for the frame it runs next.</summary>
     public enum KeyCode { Escape }
 
+    /// <summary>Pointer and key state, set by the host for the frame it runs next.</summary>
     public static class Input
     {
         static readonly bool[] s_held = new bool[3], s_down = new bool[3], s_up = new bool[3];
