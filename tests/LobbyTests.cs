@@ -17,6 +17,8 @@ public class LobbyTests : GameTest
 
 		Assert.True(Wealth.Instance.Gold >= gold + 5);
 		Assert.True(killAchievement.value > kills);
+		// The day's first lobby counts an access.
+		Assert.Equal(System.DateTime.Now.Date, SMUser.Instance.AccessDateTime.Date);
 	}
 
 	[Fact]
