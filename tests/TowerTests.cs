@@ -22,6 +22,11 @@ public class TowerTests : GameTest
 		Assert.Contains("TowerResultPopup(Clone)/goldValueLabel", shown);
 		Assert.True(Wealth.Instance.Gold > gold);
 
+		// The double reward pays the run's drops once more after the video.
+		long won = Wealth.Instance.Gold - gold;
+		Run("click TowerResultPopup.onClickDoubleReward");
+		Assert.Equal(gold + 2 * won, Wealth.Instance.Gold);
+
 		Run("click TowerResultPopup.onClickClose", "wait 2");
 		Assert.Equal("Lobby", Engine.ActiveScene);
 	}
@@ -43,6 +48,12 @@ public class TowerTests : GameTest
 		Assert.Equal(clears, SMUser.Instance.GetTowerClear(1));
 		Assert.NotNull(Object.FindObjectOfType<TowerResultPopup>());
 		Assert.Equal(0, Wealth.Instance.TowerTicket);
+
+		// Continue, after the video, puts the hero back into the same fight at full health.
+		Run("click TowerResultPopup.onClickContinue", "wait 0.1");
+		Assert.Equal(ChallengeLayer.Status.Battle, UI_Singleton<ChallengeLayer>.Instance.status);
+		Run("wait 90");
+		Assert.NotNull(Object.FindObjectOfType<TowerResultPopup>());
 
 		shown = Run("click TowerResultPopup.onClickRetry", "wait 2", "click TowerEnterPopup.onClickStart", "show");
 		Assert.Contains(LangPack.Get("LackTicket"), shown);
