@@ -92,4 +92,24 @@ public class TowerTests : GameTest
 		Assert.True(Engine.QuitRequested);
 		Assert.NotEqual("", PlayerPrefs.GetString("SaveLastConnectTimeKey", ""));
 	}
+
+	[Fact]
+	public void TappedAttacksHurtTheMonsterAndDefenceBlocks()
+	{
+		FinishTutorial();
+		Start("Lobby");
+		SMUser.Instance.EquipCharacter.EquipWeapon(InventoryManager.Instance.GetDefaultWeapon());
+		SMUser.Instance.TowerAutoBattle = false;
+		Wealth.Instance.AddTowerTicket(1);
+		Start("Challenge");
+		Run("wait 1", "click TowerEnterPopup.onClickStart", "wait 8");
+		var hero = UI_Singleton<ChallengeLayer>.Instance.m_characterUI;
+		Run("click defecneButton.onClick");
+		Assert.Equal(CharacterUI.Status.Defence, hero.status);
+
+		var unit = UI_Singleton<ChallengeLayer>.Instance.m_unitUI.unit;
+		long hp = unit.CurrentHP;
+		Run("wait 1", "click attackButton.onClick", "wait 1");
+		Assert.True(unit.CurrentHP < hp || unit.isDeath);
+	}
 }
