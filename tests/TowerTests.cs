@@ -27,7 +27,10 @@ public class TowerTests : GameTest
 		Run("click TowerResultPopup.onClickDoubleReward");
 		Assert.Equal(gold + 2 * won, Wealth.Instance.Gold);
 
-		Run("click TowerResultPopup.onClickClose", "wait 2");
+		// Next offers the floor above.
+		Assert.Contains("TowerEnterPopup(Clone)/floorLabel: " + string.Format(LangPack.Get("Floor"), 2), Run("click TowerResultPopup.onClickNext", "wait 1", "show"));
+
+		Run("click TowerEnterPopup.onClickBack", "wait 2");
 		Assert.Equal("Lobby", Engine.ActiveScene);
 	}
 
