@@ -52,6 +52,11 @@ public class InventoryLayer : RHMonoBehaviour {
 		m_ListView.Init ();
 	}
 
+	// A tab redraws each time it shows, a frame later so that Start has wired the list view.
+	void OnEnable () {
+		Invoke ("Refresh", 0f);
+	}
+
 	/// <summary>
 	/// Raises the update item event.
 	/// </summary>

@@ -39,12 +39,6 @@ public class InventoryMaterialLayer : InventoryLayer
 		return (Objects.Count + DEFAULT_COL - 1) / DEFAULT_COL;
 	}
 
-	// Redrawn each time the tab shows, a frame later so that Start has wired the list view.
-	void OnEnable()
-	{
-		Invoke("Refresh", 0f);
-	}
-
 	public override void Refresh()
 	{
 		RefreshScrollView();

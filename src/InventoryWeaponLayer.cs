@@ -30,12 +30,6 @@ public class InventoryWeaponLayer : InventoryLayer
 		}
 	}
 
-	// Redrawn each time the tab shows, a frame later so that Start has wired the list view.
-	void OnEnable()
-	{
-		Invoke("Refresh", 0f);
-	}
-
 	public override int OnGetItemCount()
 	{
 		return (Weapons.Count + DEFAULT_COL - 1) / DEFAULT_COL;
