@@ -1,6 +1,6 @@
 /*
- * Shows a cash package's rewards, a row each, before it is bought; buying goes through the store the build
- * targets, and a paid purchase refreshes the shop through the data's callback.
+ * Shows a cash package's rewards, a row each, before it is bought; buying goes through the store
+ * the build targets, and a paid purchase refreshes the shop through the data's callback.
  */
 using System;
 using UnityEngine;

@@ -301,6 +301,7 @@ namespace UnityEngine
             s_depth++;
             try
             {
+                Component owner;
                 foreach (var f in Fields(c.GetType()))
                 {
                     if (f.GetValue(c) != null) continue;
@@ -311,7 +312,7 @@ namespace UnityEngine
                     else if (deep) continue;
                     else if (ft == typeof(GameObject)) f.SetValue(c, Child(c, f.Name).gameObject);
                     else if (ft == typeof(Transform)) f.SetValue(c, Child(c, f.Name));
-                    else if (typeof(Component).IsAssignableFrom(ft) && Owner(c, ft) != null) f.SetValue(c, Owner(c, ft));
+                    else if (typeof(Component).IsAssignableFrom(ft) && (owner = Owner(c, ft)) != null) f.SetValue(c, owner);
                     else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)
                         f.SetValue(c, Child(c, f.Name).gameObject.AddComponent(ft));
                     else if (typeof(Object).IsAssignableFrom(ft) && !ft.IsAbstract && ft.GetConstructor(Type.EmptyTypes) != null)
