@@ -1,6 +1,7 @@
 // The engine's part of the start: runs frames and the typed commands `click Component.method
 // [args]`, `tap [NAME]` (a touch on the screen or on an object), `type TEXT` (into the input field),
-// `back` (the device's back key), `wait SECONDS`, `scene NAME`, `show` and `quit`.
+// `back` (the device's back key), `wait SECONDS`, `scene NAME`, `show`, `quit`, and the caller's
+// part of the patch library call: `patch FILE` (the server's version list).
 // Tests drive the game through it too.
 using System;
 using System.IO;
@@ -47,6 +48,7 @@ public class Host
 			case "back": Input.PressKey(KeyCode.Escape); Engine.Tick(FRAME); break;
 			case "tap": Tap(parts.Length > 1 ? parts[1] : null); break;
 			case "show": Show(); break;
+			case "patch": Patch(parts[1]); break;
 			case "quit": Engine.QuitRequested = true; return false;
 			default: m_out.WriteLine("unknown command: " + parts[0]); break;
 		}
@@ -103,6 +105,17 @@ public class Host
 			if (root.activeSelf)
 				foreach (var c in root.GetComponentsInChildren<MonoBehaviour>(false))
 					yield return c;
+	}
+
+	/// <summary>Hands the server's version list in FILE to the patch check and prints the list it
+	/// saved.</summary>
+	void Patch(string file)
+	{
+		Lorneren.PatchManager.CheckPatch(new JSONObject(File.ReadAllText(file)));
+		var saved = new Lorneren.VersionInfo();
+		saved.Load();
+		foreach (var info in saved.patchInfos.Values)
+			m_out.WriteLine(info.patchType + " " + info.name + " " + info.version);
 	}
 
 	/// <summary>Our renderer: the text of every active label, with its object path.</summary>

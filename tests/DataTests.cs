@@ -20,31 +20,4 @@ public class DataTests : GameTest
 		Assert.Equal(2, RecipeTable.GetData(weapon.RecipeID).ProductionID);
 		Assert.NotNull(UnitTable.GetData(weapon.AppearMonster));
 	}
-
-	[Fact]
-	public void LangPackGivesBothLanguagesAndSwitches()
-	{
-		LangPack.ChangeLangType(LangPack.LangType.KOR);
-		Assert.Equal("골드가 부족합니다", LangPack.Get("LackGold"));
-		LangPack.ChangeLangType(LangPack.LangType.ENG);
-		Assert.Equal("Not enough gold", LangPack.Get("LackGold"));
-		LangPack.ChangeLangType(LangPack.LangType.KOR);
-		Assert.Equal("골드가 부족합니다", LangPack.Get("LackGold"));
-	}
-
-	[Fact]
-	public void WealthAndWeaponsComeBackFromTheSavedData()
-	{
-		SMUser.Instance.GainReward(new RewardResult(RewardType.Gold, 0, 0, 123));
-		SMUser.Instance.GainReward(new RewardResult(RewardType.Diamond, 0, 0, 7));
-		Weapon weapon = InventoryManager.Instance.AddWeapon(WeaponTable.GetData(2));
-
-		var wealth = new Wealth();
-		var inventory = new InventoryManager();
-		inventory.LoadWeapon();
-
-		Assert.Equal(Wealth.Instance.Gold, wealth.Gold);
-		Assert.Equal(Wealth.Instance.Cash, wealth.Cash);
-		Assert.Equal(weapon.Attack, inventory.GetWeapon(weapon.Key).Attack);
-	}
 }

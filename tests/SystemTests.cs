@@ -88,15 +88,20 @@ public class SystemTests : GameTest
 	[Fact]
 	public void PatchListIsSavedAndACachedTableWins()
 	{
-		Lorneren.PatchManager.CheckPatch(new JSONObject("{\"entityVersions\":[{\"name\":\"Pets\",\"url\":\"http://127.0.0.1/Pets\",\"version\":\"2\"}],\"assetVersions\":[]}"));
-		var saved = new Lorneren.VersionInfo();
-		Assert.Contains("\"name\":\"Pets\"", File.ReadAllText(saved.fullPath));
+		string player = NewPlayer(), list = Path.Combine(player, "versions");
+		Directory.CreateDirectory(Path.Combine(player, "cache", "Assets"));
+		File.WriteAllText(list, "{\"entityVersions\":[{\"name\":\"Potions\",\"url\":\"http://127.0.0.1/Potions\",\"version\":\"2\"}],"
+			+ "\"assetVersions\":[{\"name\":\"lobby\",\"url\":\"http://127.0.0.1/lobby\",\"version\":\"5\"}]}");
+		File.WriteAllText(Path.Combine(player, "cache", "Assets", "Potions"),
+			File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Potions.json")).Replace("Potions_Name_1", "Potions_Name_3"));
+		string shown = RunExample(player, "Lobby", "patch " + list, "wait 1", "show");
+		Assert.Contains("Table Potions 2\nAssetBundle lobby 5\n", shown);
+		Assert.Contains("PotionButtonUI0/nameLabel: 물약 이름 3", shown);
 
-		string cached = Path.Combine(Path.GetDirectoryName(saved.fullPath), "Pets");
-		File.WriteAllText(cached, "[{\"ID\":9,\"Name\":\"Pets_Name_1\",\"Descript\":\"\"}]");
-		try { new PetTable().loadDatas(); }
-		finally { File.Delete(cached); }
-		Assert.NotNull(PetTable.GetData(9));
+		File.WriteAllText(list, "not a list");
+		string empty = RunExample(player, "Lobby", "patch " + list);
+		Assert.DoesNotContain("Potions", empty);
+		Assert.DoesNotContain("error", empty);
 	}
 
 	[Fact]

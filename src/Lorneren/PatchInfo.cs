@@ -38,7 +38,7 @@ namespace Lorneren
 		{
 			string path = fullPath;
 
-			if(File.Exists(path) == false)
+			if(File.Exists(path))
 			{
 				FileInfo info = new FileInfo(path);
 				if(info != null && info.Exists)
