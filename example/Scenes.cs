@@ -152,11 +152,19 @@ public static class Scenes
 			case "PurchaseResultPopup": go.GetComponent<PurchaseResultPopup>().m_grid.scrollViewItem.AddComponent<PurchaseResultCell>(); break;
 			case "WeaponEnchantPopup": Item<MaterialCell>(go.GetComponent<WeaponEnchantPopup>().m_listItemObject); break;
 			case "WeaponFactoryPopup": Item<MaterialCell>(go.GetComponent<WeaponFactoryPopup>().m_listItemObject); break;
+			case "GainEffectPopup": go.GetComponent<GainEffectPopup>().m_spine.skeletonDataAsset = GainEffect(); break;
 			case "RoulettePopup":
 				var roulette = go.GetComponent<RoulettePopup>();
 				roulette.m_rouletteUI.m_labels = Children<UILabel>(roulette.m_rouletteUI, RouletteManager.Values.Length);
 				break;
 		}
+	}
+
+	/// <summary>The gain effect's skeleton: a blank placeholder whose one clip raises item_start,
+	/// start and end.</summary>
+	static Spine.Unity.SkeletonDataAsset GainEffect()
+	{
+		return Resources.Load<Spine.Unity.SkeletonDataAsset>("UI/gain_effect/skeleton_SkeletonData");
 	}
 
 	static T Child<T>(Component parent) where T : Component
@@ -215,7 +223,7 @@ public static class Scenes
 		decoration.m_birdObject.gameObject.AddComponent<Collider2D>().size = new Vector2(100, 100);
 		decoration.m_birdObject.gameObject.SetActive(false);
 		Item<DropEffectObject>(Root<DropEffectManager>().m_itemObject);
-		Root<GainEffectManager>();
+		Root<GainEffectManager>().m_spine.skeletonDataAsset = GainEffect();
 		Root<dhUIDropDownMenuB>();
 	}
 

@@ -53,6 +53,8 @@ public class CollectManager : DH_Singleton<CollectManager> {
             {
                 m_data.Add(id, weapon.Clone());
                 SaveDatas();
+                if (BadgeManager.Instance)
+                    BadgeManager.Instance.UpdateCollect(true);
             }
         }
     }

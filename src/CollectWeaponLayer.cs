@@ -104,7 +104,7 @@ public class CollectWeaponLayer : CollectLayer
 
     public override int OnGetItemCount()
     {
-        return WeaponTable.Datas.Count;
+        return (WeaponTable.Datas.Count + CollectLayer.DEFAULT_COL - 1) / CollectLayer.DEFAULT_COL;
     }
 
     public override void Show()

@@ -17,9 +17,10 @@ public enum RewardType
 	UnlimitedAttackSpeed,
 }
 
+// ShopItemCell reads 0 as a gold price.
 public enum PriceType
 {
-	None,
+	None = -1,
 	Gold,
 	Diamond,
 	Cash,

@@ -211,9 +211,12 @@ public class SMUser
 		return true;
 	}
 
-	/// <summary>Grants one offer whose price is already paid and shows what it gave.</summary>
+	/// <summary>Grants one offer and shows what it gave: a diamond price is paid here (nothing, when
+	/// it is short), any other is already paid.</summary>
 	public void PurchaseShopCash(ShopData data)
 	{
+		if (data.priceType == PriceType.Diamond && !Wealth.Instance.UseCash(data.Price))
+			return;
 		PopupUI.ShowPopup(PopupType.PurchaseResultPopup, new PurchaseResultPopupData(grantOffer(data)));
 	}
 

@@ -6,39 +6,63 @@ using Xunit;
 public class MenuTests : GameTest
 {
 	[Fact]
-	public void ShopSellsForGoldAndRefusesWhenShort()
+	public void ShopSellsItemsForDiamondsAndRefusesWhenShort()
 	{
 		FinishTutorial();
 		Start("Lobby");
-		Give(RewardType.Gold, 0, 100);
-		long gold = Wealth.Instance.Gold;
+		Give(RewardType.Diamond, 0, 5);
+		long cash = Wealth.Instance.Cash;
 		int potions = PotionManager.Instance.GetPotion(1).count;
 
-		string shown = Run("click LobbyUI.onClickShop", "show", "click ShopItemCell.onClick", "click CommonConfirmGoldPopup.onClickOk");
+		string shown = Run("click LobbyUI.onClickShop", "show", "click ShopItemCell[0].onClick", "click CommonConfirmGoldPopup.onClickOk");
 		Assert.Contains("nameLabel: " + ShopTable.GetData(1).name, shown);
-		Assert.Equal(gold - 100, Wealth.Instance.Gold);
+		Assert.Equal(cash - 5, Wealth.Instance.Cash);
 		Assert.NotNull(Object.FindObjectOfType<PurchaseResultPopup>());
 		Assert.Equal(potions + 1, PotionManager.Instance.GetPotion(1).count);
 
-		Wealth.Instance.UseGold(Wealth.Instance.Gold);
-		shown = Run("click ShopItemCell.onClick", "click CommonConfirmGoldPopup.onClickOk", "show");
+		Wealth.Instance.UseCash(Wealth.Instance.Cash);
+		shown = Run("click ShopItemCell[0].onClick", "click CommonConfirmGoldPopup.onClickOk", "show");
 		Assert.Contains(LangPack.Get("LackDia"), shown);
 		Assert.Equal(potions + 1, PotionManager.Instance.GetPotion(1).count);
 	}
 
 	[Fact]
-	public void TicketsAreCountedUpAndBoughtWithDiamonds()
+	public void TicketsAreCountedUpAndBoughtWithGold()
 	{
 		FinishTutorial();
 		Start("Lobby");
-		Give(RewardType.Diamond, 0, 20);
-		long cash = Wealth.Instance.Cash, tickets = Wealth.Instance.TowerTicket;
+		Give(RewardType.Gold, 0, 200);
+		long gold = Wealth.Instance.Gold, tickets = Wealth.Instance.TowerTicket;
+		string[] buyTwo = { "click ShopTowerCell.onClick", "click CountingButtonUI.onPressPlus", "click CountingButtonUI.onReleasePlus",
+			"click ShopTowerConfirmPopup.onClick", "click CommonConfirmGoldPopup.onClickOk" };
 
-		Run("click LobbyUI.onClickShop", "click toggleButtons.onClickButton 1", "click ShopTowerCell.onClick", "click CountingButtonUI.onPressPlus", "click CountingButtonUI.onReleasePlus",
-			"click ShopTowerConfirmPopup.onClick", "click CommonConfirmGoldPopup.onClickOk");
-
-		Assert.Equal(cash - 20, Wealth.Instance.Cash);
+		Run("click LobbyUI.onClickShop", "click toggleButtons.onClickButton 1");
+		Run(buyTwo);
+		Assert.Equal(gold - 200, Wealth.Instance.Gold);
 		Assert.Equal(tickets + 10, Wealth.Instance.TowerTicket);
+
+		Wealth.Instance.UseGold(Wealth.Instance.Gold);
+		Assert.Contains(LangPack.Get("LackGold"), Run(buyTwo.Concat(new[] { "show" }).ToArray()));
+		Assert.Equal(tickets + 10, Wealth.Instance.TowerTicket);
+	}
+
+	[Fact]
+	public void GoldPackIsPaidInDiamondsAndTheAdOfferByAVideo()
+	{
+		FinishTutorial();
+		Start("Lobby");
+		Give(RewardType.Diamond, 0, 15);
+		long cash = Wealth.Instance.Cash, gold = Wealth.Instance.Gold;
+
+		Run("click LobbyUI.onClickShop", "click toggleButtons.onClickButton 2", "click ShopGoldCell[0].onClick", "click CommonConfirmGoldPopup.onClickOk");
+		Assert.Equal(cash - 10, Wealth.Instance.Cash);
+		Assert.Equal(gold + 1000, Wealth.Instance.Gold);
+		Assert.Contains(LangPack.Get("LackDia"), Run("click ShopGoldCell[0].onClick", "click CommonConfirmGoldPopup.onClickOk", "show"));
+		Assert.Equal(gold + 1000, Wealth.Instance.Gold);
+
+		Run("click ShopInducePopup.onClickCancel", "click ShopGoldCell[1].onClick", "wait 1");
+		Assert.Equal(gold + 1300, Wealth.Instance.Gold);
+		Assert.Equal(1, SMUser.Instance.AdGoldCount);
 	}
 
 	[Fact]
@@ -51,9 +75,14 @@ public class MenuTests : GameTest
 		Assert.Equal(cash, Wealth.Instance.Cash);
 
 		// A package lists its rewards before it is bought.
-		string shown = Run("click toggleButtons.onClickButton 4", "click ShopPackageCell.onClickInfo", "show", "click ShopInfoPopup.onClickBuy", "click toggleButtons.onClickButton 3");
+		string shown = Run("click toggleButtons.onClickButton 4", "click ShopPackageCell[0].onClickInfo", "show", "click ShopInfoPopup.onClickBuy", "click toggleButtons.onClickButton 3");
 		Assert.Contains("ShopInfoCell0/valueLabel: 50", shown);
 		Assert.Equal(cash, Wealth.Instance.Cash);
+		// The ad removal has its own popup.
+		Run("click toggleButtons.onClickButton 4", "click ShopPackageCell[1].onClick");
+		Assert.NotNull(Object.FindObjectOfType<NoadsInfoPopup>());
+		Run("click NoadsInfoPopup.onClickBuy", "click toggleButtons.onClickButton 3");
+		Assert.False(SMUser.Instance.Noads);
 
 		OneStore.Onestore_IapCallManager.Paid = true;
 		try { Run("click ShopDiaCell.onClick", "wait 1"); }
@@ -73,7 +102,10 @@ public class MenuTests : GameTest
 	{
 		FinishTutorial();
 		Start("Lobby");
+		BadgeManager.Instance.UpdateCollect(false);
+		CollectManager.Instance.Data.Remove(3);
 		Weapon weapon = InventoryManager.Instance.AddWeapon(WeaponTable.GetData(3));
+		Assert.True(BadgeManager.Instance.m_collect.activeSelf);
 		Give(RewardType.Gold, 0, 1000); Give(RewardType.Material, 2, 10); Give(RewardType.Item, 1, 10);
 		PopupUI.ShowPopup(PopupType.WeaponEnchantPopup, new WeaponEnchantPopupData(weapon, null));
 		Run("click WeaponEnchantPopup.onClick", "wait 5", "click WeaponEnchantPopup.onClickCancel");
@@ -81,6 +113,8 @@ public class MenuTests : GameTest
 		string shown = Run("click LobbyUI.onClickCollect", "wait 1", "show");
 		Assert.Equal(1, CollectManager.Instance.GetWeapon(3).Enchant);
 		Assert.Contains(string.Format(LangPack.Get("WeaponCollectCompleteness"), CollectManager.Instance.Data.Count, WeaponTable.Datas.Count), shown);
+		Assert.Equal((WeaponTable.Datas.Count + CollectLayer.DEFAULT_COL - 1) / CollectLayer.DEFAULT_COL, Object.FindObjectsOfType<CollectWeaponRowCell>().Length);
+		Assert.False(BadgeManager.Instance.m_collect.activeSelf);
 	}
 
 	[Fact]
@@ -100,18 +134,23 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void RouletteSpinLandsAndPaysOnceADay()
+	public void RouletteSpinLandsOnThePaidSlotAndPaysOnceADay()
 	{
 		FinishTutorial();
 		PlayerPrefs.DeleteKey(Config.SAVE_ROULETTE_KEY);
 		Start("Lobby");
 		long cash = Wealth.Instance.Cash;
 
-		Run("click LobbyUI.onClickRoulette", "click RoulettePopup.onClickSpin", "wait 10");
-		long won = Wealth.Instance.Cash - cash;
-		Assert.Contains((int)won, RouletteManager.Values);
+		Run("click LobbyUI.onClickRoulette", "click RoulettePopup.onClickSpin");
+		int won = (int)(Wealth.Instance.Cash - cash), slot = System.Array.IndexOf(RouletteManager.Values, won);
+		Assert.True(slot >= 0);
+		string shown = "";
+		for (int i = 0; i < 60 && !shown.Contains(LangPack.Get("Diamond") + " +" + won); i++) shown = Run("wait 0.5", "show");
+		Assert.Contains(LangPack.Get("Diamond") + " +" + won, shown);
+		float angle = Object.FindObjectOfType<RouletteUI>().transform.localEulerAngles.z;
+		Assert.InRange(angle, slot * 45f, slot * 45f + 45f);
 
-		Run("click RoulettePopup.onClickSpin", "wait 10");
+		Run("wait 3", "click RoulettePopup.onClickSpin", "wait 10");
 		Assert.Equal(cash + won, Wealth.Instance.Cash);
 	}
 
@@ -120,11 +159,15 @@ public class MenuTests : GameTest
 	{
 		FinishTutorial();
 		Start("Lobby");
-		UM_GameServiceManager.ShownLeaderboard = null;
+		long first = (long)SMUser.Instance.EquipCharacter.DPS;
+		Run("click LobbyUI.onClickRanking", "tap");
+		SMUser.Instance.EquipCharacter.EquipWeapon(InventoryManager.Instance.AddWeapon(WeaponTable.GetData(3)));
+		long second = (long)SMUser.Instance.EquipCharacter.DPS;
 
-		Run("click LobbyUI.onClickRanking");
+		string shown = Run("click LobbyUI.onClickRanking", "show");
 
-		Assert.Equal((long)SMUser.Instance.EquipCharacter.DPS, UM_GameServiceManager.Leaderboards.Values.Max());
-		Assert.NotNull(UM_GameServiceManager.ShownLeaderboard);
+		Assert.Contains("LeaderboardUI/rank1: 1. " + System.Math.Max(first, second), shown);
+		Assert.Contains("LeaderboardUI/rank2: 2. " + System.Math.Min(first, second), shown);
+		Assert.DoesNotContain("LeaderboardUI", Run("tap", "show"));
 	}
 }

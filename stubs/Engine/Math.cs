@@ -68,7 +68,9 @@ namespace UnityEngine
         public static Quaternion identity { get { return new Quaternion(); } }
         public static Quaternion Euler(Vector3 e) { return new Quaternion { m_euler = e }; }
         public static Quaternion Euler(float x, float y, float z) { return Euler(new Vector3(x, y, z)); }
-        public Vector3 eulerAngles { get { return m_euler; } set { m_euler = value; } }
+        // Read back in 0..360, as the engine gives them.
+        public Vector3 eulerAngles { get { return new Vector3(Wrap(m_euler.x), Wrap(m_euler.y), Wrap(m_euler.z)); } set { m_euler = value; } }
+        static float Wrap(float a) { a %= 360f; return a < 0f ? a + 360f : a; }
         public static Quaternion operator *(Quaternion a, Quaternion b) { return Euler(a.m_euler + b.m_euler); }
         public static Quaternion Lerp(Quaternion a, Quaternion b, float t) { return Euler(Vector3.Lerp(a.m_euler, b.m_euler, t)); }
         public static Quaternion Slerp(Quaternion a, Quaternion b, float t) { return Lerp(a, b, t); }

@@ -6,6 +6,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace SA.Common.Pattern
@@ -74,17 +75,36 @@ public class UM_GameServiceManager : SA.Common.Pattern.Singleton<UM_GameServiceM
     /// <summary>Signs in; as with the real service, the connected event comes a frame later.</summary>
     public void Connect() { IsConnected = true; UnityEngine.Engine.After(0f, () => OnPlayerConnected?.Invoke()); }
     public void Disconnect() { IsConnected = false; OnPlayerDisconnected?.Invoke(); }
-    /// <summary>Leaderboards kept here: the best score per board; a submit needs a connection.</summary>
-    public static readonly Dictionary<string, long> Leaderboards = new Dictionary<string, long>();
-    public static string ShownLeaderboard;
+    /// <summary>Leaderboards kept here: every score submitted to a board; a submit needs a connection.</summary>
+    public static readonly Dictionary<string, List<long>> Leaderboards = new Dictionary<string, List<long>>();
     public void SubmitScore(string board, long score, Action<bool> callback)
     {
         if (!IsConnected) Connect();
-        long best;
-        if (!Leaderboards.TryGetValue(board, out best) || best < score) Leaderboards[board] = score;
+        if (!Leaderboards.ContainsKey(board)) Leaderboards[board] = new List<long>();
+        Leaderboards[board].Add(score);
         if (callback != null) callback(true);
     }
-    public void ShowLeaderBoardUI(string board) { ShownLeaderboard = board; }
+    /// <summary>The service's board screen over the game: a label per score, highest first.</summary>
+    public void ShowLeaderBoardUI(string board)
+    {
+        var screen = new GameObject("LeaderboardUI");
+        screen.AddComponent<UM_LeaderboardScreen>();
+        List<long> scores;
+        if (!Leaderboards.TryGetValue(board, out scores)) return;
+        int rank = 1;
+        foreach (long score in scores.OrderByDescending(s => s))
+        {
+            var row = new GameObject("rank" + rank);
+            row.transform.SetParent(screen.transform, false);
+            row.AddComponent<UILabel>().text = string.Format("{0}. {1}", rank++, score);
+        }
+    }
+}
+
+/// <summary>The board screen closes at a touch, as the service's screen does at its back button.</summary>
+public class UM_LeaderboardScreen : MonoBehaviour
+{
+    void Update() { if (Input.GetMouseButtonDown(0)) Destroy(gameObject); }
 }
 
 /// <summary>Store restore: nothing was ever bought here, so a restore ends with nothing.</summary>

@@ -174,11 +174,13 @@ namespace Spine
                 float before = e.lastTime, now = e.TrackTime;
                 foreach (var ev in e.Animation.Events)
                 {
-                    float loops = dur > 0 ? Mathf.Floor(before / dur) : 0;
+                    // A clip that does not loop raises each event once, in its one pass.
+                    float loops = e.Loop && dur > 0 ? Mathf.Floor(before / dur) : 0;
                     for (float t = ev.Time + loops * dur; t <= now && dur > 0; t += dur)
+                    {
                         if (t > before || (before == 0 && t == 0)) { e.OnEvent(ev); Event?.Invoke(e, ev); }
-                        else if (!e.Loop) break;
-                    if (!e.Loop && dur > 0) break;
+                        if (!e.Loop) break;
+                    }
                 }
                 e.lastTime = now;
                 int passes = dur > 0 ? (int)(now / dur) : 1;
