@@ -240,13 +240,16 @@ public static class Scenes
 
 	static void Factory()
 	{
+		// The tables load before the awaken screen counts its steps.
+		var user = SMUser.Instance;
 		Root<BadgeManager>();
 		var factory = Root<FactoryUI>();
 		var weapons = factory.m_weaponFactoryObject.AddComponent<WeaponFactoryUI>();
 		Item<InventoryRowCell>(weapons.m_grid.scrollViewItem).m_cells = Cells<InventoryWeaponCell>(weapons.m_grid.scrollViewItem, WeaponFactoryUI.DEFAULT_COL);
 		var awaken = factory.m_awakenObject.AddComponent<AwakeningUI>();
-		Item<AwakenStepCell>(awaken.m_stepGrid.scrollViewItem);
-		awaken.m_materials.AddRange(Children<MaterialCell>(awaken, 4));
+		// The step cells are copies that stay as made, so the template is a live row.
+		awaken.m_stepGrid.scrollViewItem.AddComponent<AwakenStepCell>();
+		awaken.m_materials.AddRange(Children<MaterialCell>(awaken.m_materialsObject.transform, 4));
 	}
 
 	static void Challenge()

@@ -15,7 +15,7 @@ public class CharacterEnchantPopup : PopupUI
         for (int i = 0; i < m_cells.Length; ++i )
         {
             m_cells[i].SetDepth(LowDepth + 1);
-            m_cells[i].Refresh();
+            m_cells[i].Show(m_cells[i].enchantType);
         }
         Refresh();
         base.SetPopupInfo(popupType, popupData, okAction, cancelAction, param);

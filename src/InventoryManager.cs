@@ -148,7 +148,7 @@ public class InventoryManager : DH_Singleton<InventoryManager>
 	/// <param name="weapon"></param>
 	public void DestroyWeapon(Weapon weapon)
 	{
-		if (SMUser.Instance.EquipCharacter && SMUser.Instance.EquipCharacter.equipWeapon && weapon)
+		if (SMUser.Instance.EquipCharacter && SMUser.Instance.EquipCharacter.equipWeapon && weapon && SMUser.Instance.EquipCharacter.equipWeapon.Key == weapon.Key)
 		{
 			SMUser.Instance.EquipCharacter.EquipWeapon(GetDefaultWeapon());
 		}

@@ -1,6 +1,7 @@
 /*
  * The character's stat sheet: attack, attack speed, critical rate, critical damage, HP and DPS.
- * SelectAwaken adds the gain of an awakening step beside each stat, or clears it for none.
+ * The critical rate and damage are fractions, shown as percents. SelectAwaken adds the gain of an
+ * awakening step beside each stat, or clears it for none.
  */
 using UnityEngine;
 
@@ -24,8 +25,8 @@ public class StatusUI : MonoBehaviour
 		if (!character) return;
 		Set(m_attackValueLabel, string.Format("{0}", character.Attack));
 		Set(m_attackSpeedValueLabel, string.Format("{0:0.##}", character.AttackSpeed));
-		Set(m_criticalRateValueLabel, string.Format("{0:0.##}%", character.CriticalRate));
-		Set(m_criticalDamageValueLabel, string.Format("{0:0.##}%", character.CriticalDamage));
+		Set(m_criticalRateValueLabel, string.Format("{0:0.##}%", character.CriticalRate * 100f));
+		Set(m_criticalDamageValueLabel, string.Format("{0:0.##}%", character.CriticalDamage * 100f));
 		Set(m_hpValueLabel, string.Format("{0}", character.HP));
 		Set(m_dpsValueLabel, string.Format("{0:0}", character.DPS));
 	}
@@ -35,8 +36,8 @@ public class StatusUI : MonoBehaviour
 		bool show = null != data;
 		Set(m_attackAddLabel, show ? string.Format("+{0}", data.Attack) : "");
 		Set(m_attackSpeedAddLabel, show ? string.Format("+{0:0.##}", data.AttackSpeed) : "");
-		Set(m_criticalRateAddLabel, show ? string.Format("+{0:0.##}%", data.CriticalRate) : "");
-		Set(m_criticalDamageAddLabel, show ? string.Format("+{0:0.##}%", data.CriticalDamage) : "");
+		Set(m_criticalRateAddLabel, show ? string.Format("+{0:0.##}%", data.CriticalRate * 100f) : "");
+		Set(m_criticalDamageAddLabel, show ? string.Format("+{0:0.##}%", data.CriticalDamage * 100f) : "");
 		Set(m_hpAddLabel, show ? string.Format("+{0}", data.HP) : "");
 	}
 

@@ -141,6 +141,14 @@ public class WeaponEnchantPopup : PopupUI
 
             if (enchantData)
             {
+                // Unchecks the ticket when cash can no longer pay for it, before the rate is
+                // written, so the next onClick will not request a paid ticket.
+                if(Wealth.Instance.Cash < enchantData.EnchantTicketPrice)
+                {
+                    m_isEnchantTicket = false;
+                    updateEnchantTicketCheckBox();
+                }
+
                 if (m_priceLabel)
                 {
                     m_priceLabel.text = string.Format("{0}", enchantData.GetEnchantPrice(m_popupData.weapon.WeaponData.EnchantPrice));
@@ -156,14 +164,6 @@ public class WeaponEnchantPopup : PopupUI
                 if (m_enchantTicketPriceLabel)
                 {
                     m_enchantTicketPriceLabel.text = string.Format("{0}",enchantData.EnchantTicketPrice);
-                }
-
-                // Unchecks the ticket when cash can no longer pay for it, so the next onClick will
-                // not request a paid ticket.
-                if(Wealth.Instance.Cash < enchantData.EnchantTicketPrice)
-                {
-                    m_isEnchantTicket = false;
-                    updateEnchantTicketCheckBox();
                 }
             }
 

@@ -17,7 +17,7 @@ public class GearTests : GameTest
 		Start("Lobby");
 		SMUser.Instance.EquipCharacter.EquipWeapon(InventoryManager.Instance.GetDefaultWeapon());
 		foreach (var w in InventoryManager.Instance.Weapons.Where(w => w.WeaponData.id != 1).ToList()) InventoryManager.Instance.DestroyWeapon(w);
-		Weapon second = NewWeapon(2), third = NewWeapon(3);
+		Weapon second = NewWeapon(2), third = NewWeapon(2);
 		var weapons = InventoryManager.Instance.Weapons;
 
 		string shown = Run("click LobbyUI.onClickInventory", "wait 1", "click InventoryWeaponCell" + weapons.IndexOf(second) + ".onClick", "click InventoryWeaponLayer.onClickEquip", "show");
@@ -26,6 +26,8 @@ public class GearTests : GameTest
 
 		Run("click InventoryWeaponCell" + weapons.IndexOf(third) + ".onClick", "click InventoryWeaponLayer.onClickDestroy");
 		Assert.DoesNotContain(third, InventoryManager.Instance.Weapons);
+		// Only the equipped weapon's destruction equips the default one.
+		Assert.Same(second, SMUser.Instance.EquipCharacter.equipWeapon);
 
 		// The second tab lists materials and items with their counts.
 		SMUser.Instance.GainReward(new RewardResult(RewardType.Material, 2, 0, 3));
@@ -74,6 +76,15 @@ public class GearTests : GameTest
 		Assert.Equal(1, weapon.Enchant);
 		Assert.Contains(weapon, InventoryManager.Instance.Weapons);
 
+		// A ticket makes it certain; once the ticket can't be paid, the next rate is the table's.
+		Wealth.Instance.UseCash(Wealth.Instance.Cash);
+		Give(RewardType.Diamond, 0, WeaponEnchantTable.GetData(2).EnchantTicketPrice);
+		Assert.Contains(string.Format(LangPack.Get("WeaponEnchantRateDesc"), 100), Run("click WeaponEnchantPopup.onClickEnchantTicket", "show"));
+		string shown = Run("click WeaponEnchantPopup.onClick", "wait 5", "show");
+		Assert.Equal(2, weapon.Enchant);
+		Assert.Equal(0, Wealth.Instance.Cash);
+		Assert.Contains(string.Format(LangPack.Get("WeaponEnchantRateDesc"), 0), shown);
+
 		Wealth.Instance.UseGold(Wealth.Instance.Gold);
 		Assert.Equal(WeaponEnchantResult.LackWealth, weapon.onEnchant(0, 0));
 	}
@@ -83,17 +94,25 @@ public class GearTests : GameTest
 	{
 		FinishTutorial();
 		Start("Lobby");
-		Give(RewardType.Gold, 0, 100);
 		var character = SMUser.Instance.EquipCharacter;
+		int level = character.AttackEnchant;
+		int price = Enumerable.Range(level + 1, 4).Sum(l => EnchantTable.GetData(l).AttackPrice);
+		Give(RewardType.Gold, 0, price);
 		long attack = character.Attack, gold = Wealth.Instance.Gold;
 		float dps = character.DPS;
 
-		string shown = Run("click LobbyUI.onClickCharacterEnchant", "click CharacterEnchantCell0.onClickEnchant", "show");
+		// Each level adds its increment and costs its row's price.
+		string shown = Run("click LobbyUI.onClickCharacterEnchant", "show", "click CharacterEnchantCell0.onClickEnchant", "click CharacterEnchantCell0.onClickEnchant",
+			"click CharacterEnchantCell0.onClickEnchant", "click CharacterEnchantCell0.onClickEnchant", "show");
 
-		Assert.True(character.Attack > attack);
+		Assert.Equal(level + 4, character.AttackEnchant);
+		Assert.Equal(attack + 4, character.Attack);
 		Assert.True(character.DPS > dps);
-		Assert.True(Wealth.Instance.Gold < gold);
-		Assert.Contains("dpsValueLabel: " + (long)character.DPS, shown);
+		Assert.Equal(gold - price, Wealth.Instance.Gold);
+		Assert.Contains("dpsValueLabel: " + string.Format("{0:0}", character.DPS), shown);
+		Assert.Contains("CharacterEnchantCell2/titleLabel: " + LangPack.Get("Critical"), shown);
+		Assert.Contains("criticalRateValueLabel: " + string.Format("{0:0.##}%", character.CriticalRate * 100f), shown);
+		Assert.True(character.CriticalRate < 1f);
 
 		Wealth.Instance.UseGold(Wealth.Instance.Gold);
 		Assert.Contains(LangPack.Get("LackGold"), Run("click CharacterEnchantCell0.onClickEnchant", "show"));
@@ -114,6 +133,20 @@ public class GearTests : GameTest
 		Run("click ShopInducePopup.onClickCancel", "click AwakeningUI.onClickAwaken", "wait 5");
 		Assert.Equal(step + 1, SMUser.Instance.EquipCharacter.AwakenData.id);
 		Assert.Equal(0, Wealth.Instance.Gold);
+
+		// The steps are listed; a later one previews; at the last step no costs are left.
+		string shown = Run("show");
+		Assert.Contains("numberLabel: m", shown);
+		Assert.Contains("materialsObject/MaterialCell0", shown);
+		Assert.Contains("selectSimpleCharacterUI/nameLabel: " + AwakenTable.GetData(AwakenTable.Datas.Count).name, Run("click AwakenStepCell[" + AwakenTable.Datas.Count + "].onClick", "show"));
+		while (character.AwakenData.Next != 0)
+		{
+			Give(RewardType.Gold, 0, 500); Give(RewardType.Material, 2, 1); Give(RewardType.Item, 1, 1);
+			Run("click AwakenStepCell[" + character.AwakenData.Next + "].onClick", "click AwakeningUI.onClickAwaken", "wait 5");
+		}
+		shown = Run("show");
+		Assert.Contains("buttonLabel: MAX", shown);
+		Assert.DoesNotContain("MaterialCell", shown);
 	}
 
 	[Fact]
