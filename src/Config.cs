@@ -29,7 +29,7 @@ public static class Config
 
 	public const int ITEM_ID_ENCHANT_STONE = 1;
 	public const int ITEM_ID_AWAKEN_STONE = 2;
-	public const int MAX_TOWER_LEVEL_ID = 3;
+	public const int MAX_TOWER_LEVEL_ID = 10;
 	public const int REWARD_AD_DELAY_SEC = 300;
 	public const int TOWER_OPEN_POPUP_AD_COUNT = 3;
 }

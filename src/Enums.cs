@@ -50,11 +50,12 @@ public enum SkillType
 	DropBoxRate,
 }
 
+// A weapon's attack skill, which a hit may fire; Character calls the same mode Active.
 public enum SkillMode
 {
 	None,
 	Attack,
-	Active,
+	Active = Attack,
 }
 
 public enum QuestType

@@ -172,9 +172,12 @@ public class UnitUI : RHMonoBehaviour
 	}
 
 	// A dead unit keeps its die clip: a hit or attack landing with the killing blow plays nothing.
+	// A hit does not cut the unit's attack or guard short: it plays only over idle or a hit.
 	public void HitAnimation(Action completeCallback, int hitCount = 0, bool playSound = true)
 	{
 		if (unit && unit.isDeath) return;
+		Spine.TrackEntry current = m_unitSpine ? m_unitSpine.state.GetCurrent(0) : null;
+		if (null != current && "idle" != current.Animation.Name && "hit" != current.Animation.Name) return;
 		play(m_unitSpine, "hit", false, () =>
 		{
 			if (null != completeCallback) completeCallback();

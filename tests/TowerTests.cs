@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -43,13 +44,18 @@ public class TowerTests : GameTest
 		Wealth.Instance.UseTowerTicket(Wealth.Instance.TowerTicket);
 		Wealth.Instance.AddTowerTicket(1);
 		int clears = SMUser.Instance.GetTowerClear(1);
+		// The hero's hits on the boss, however fast, do not cut its blows short.
+		SMUser.Instance.TowerAutoBattle = true;
+		Give(RewardType.UnlimitedAttackSpeed, 0, 1);
 		Start("Challenge");
 
-		string shown = Run("wait 1", "click ChoiceStageLevelCell[3].onClick", "click TowerEnterPopup.onClickStart", "wait 8",
-			"click ChallengeLobbyUI.onClickAutoBattle", "wait 90", "show");
+		string shown;
+		try { shown = Run("wait 1", "click ChoiceStageLevelCell[3].onClick", "click TowerEnterPopup.onClickStart", "wait 8", "wait 90", "show"); }
+		finally { typeof(SMUser).GetProperty("UnlimitedAttackSpeed").SetValue(SMUser.Instance, false); SMUser.Instance.CheckRestore(); }
 
 		Assert.Equal(clears, SMUser.Instance.GetTowerClear(1));
 		Assert.NotNull(Object.FindObjectOfType<TowerResultPopup>());
+		Assert.True(UI_Singleton<ChallengeLayer>.Instance.m_characterUI.character.CurrentHP <= 0);
 		Assert.Equal(0, Wealth.Instance.TowerTicket);
 
 		// Continue, after the video, puts the hero back into the same fight at full health.
@@ -62,25 +68,77 @@ public class TowerTests : GameTest
 		Assert.Contains(LangPack.Get("LackTicket"), shown);
 	}
 
+	/// <summary>Crafts the weapon in the factory, as a player does, and equips it.</summary>
+	void Make(WeaponData data)
+	{
+		var recipe = RecipeTable.GetData(data.RecipeID);
+		Give(RewardType.Gold, 0, recipe.PriceGold);
+		for (int i = 0; i < recipe.MaterialIDs.Length; i++) Give(RewardType.Material, recipe.MaterialIDs[i], recipe.MaterialValues[i]);
+		for (int i = 0; i < recipe.ItemIDs.Length; i++) Give(RewardType.Item, recipe.ItemIDs[i], recipe.ItemValues[i]);
+		int cell = WeaponTable.Datas.FindAll(d => 0 < d.RecipeID).IndexOf(data);
+		Run("click LobbyUI.onClickMakeWeapon", "wait 2", "click InventoryWeaponCell" + cell % WeaponFactoryUI.DEFAULT_COL + "[" + cell / WeaponFactoryUI.DEFAULT_COL + "].onClick",
+			"click WeaponFactoryUI.onClickMakeWeapon", "click WeaponFactoryPopup.onClickMakeWeapon", "click MakeWeaponResultPopup.onClickEquip", "click FactoryUI.onClickBack", "wait 3");
+		Assert.Equal(data, SMUser.Instance.EquipCharacter.equipWeapon.WeaponData);
+	}
+
 	[Fact]
-	public void LastFloorPlaysTheEndingOnce()
+	public void EachFloorIsClearedWithAWeaponMadeForItAndTheLastPlaysTheEndingOnce()
 	{
 		FinishTutorial();
 		Start("Lobby");
-		InventoryManager.Instance.AddWeapon(WeaponTable.GetData(3));
-		Wealth.Instance.AddTowerTicket(2);
+		SMUser.Instance.TowerAutoBattle = true;
+		Wealth.Instance.AddTowerTicket(TowerTable.Datas.Count + 1);
+		for (int floor = 1; floor <= TowerTable.Datas.Count; floor++)
+		{
+			var weapon = WeaponTable.GetValidTower(floor).Find(d => 0 < d.RecipeID);
+			Assert.NotNull(weapon);
+			Make(weapon);
+			int clears = SMUser.Instance.GetTowerClear(floor);
+			string shown = Run("click LobbyUI.onClickChallenge", "wait 2", "click ChoiceStageLevelCell[0].onClick", "click TowerEnterPopup.onClickStart", "wait 8", "wait 60", "show");
+			if (floor < TowerTable.Datas.Count)
+			{
+				Assert.Equal(clears + 1, SMUser.Instance.GetTowerClear(floor));
+				Assert.Contains("TowerEnterPopup(Clone)/floorLabel: " + string.Format(LangPack.Get("Floor"), floor + 1), Run("click TowerResultPopup.onClickNext", "wait 1", "show"));
+				Run("click TowerEnterPopup.onClickBack", "wait 2");
+			}
+			else
+			{
+				Assert.Contains("EndingPopup(Clone)/typewriter/label: " + LangPack.Get("EndingDesc_1"), shown);
+				Assert.True(SMUser.Instance.isEndingPlay);
+				Run("click EndingPopup.onClick", "wait 3");
+				Assert.Equal(clears + 1, SMUser.Instance.GetTowerClear(floor));
+			}
+		}
+
+		// Past the top floor, next stays on it; a second win plays no ending.
+		Assert.Contains("TowerEnterPopup(Clone)/floorLabel: " + string.Format(LangPack.Get("Floor"), TowerTable.Datas.Count), Run("click TowerResultPopup.onClickNext", "wait 1", "show"));
+		string again = Run("click TowerEnterPopup.onClickStart", "wait 8", "wait 60", "show");
+		Assert.DoesNotContain("EndingPopup", again);
+		Assert.Equal(2, SMUser.Instance.GetTowerClear(TowerTable.Datas.Count));
+	}
+
+	[Fact]
+	public void WeaponSkillHitsShowInTheLobbyAndTheTower()
+	{
+		FinishTutorial();
+		Start("Lobby");
+		var weapon = InventoryManager.Instance.AddWeapon(WeaponTable.GetData(4));
+		SMUser.Instance.EquipCharacter.EquipWeapon(weapon);
+		Assert.Contains(weapon.Skills, s => s.SkillData.skillMode == SkillMode.Attack);
+		System.Func<bool> skillHit = () => Object.FindObjectsOfType<DamageUI>().Any(d => d.damageFont == DamageFont.Blue);
+		for (int i = 0; i < 100 && !skillHit(); i++) Run("tap", "wait 0.2");
+		Assert.True(skillHit());
+
+		// A tower run is a few hits, so it may take several runs.
+		SMUser.Instance.TowerAutoBattle = true;
+		Wealth.Instance.AddTowerTicket(10);
 		Start("Challenge");
-
-		string shown = Run("wait 1", "click scrollViewItem(Clone)[0].onClick", "click TowerEnterPopup.onClickSelectWeapon", "click SelectWeaponPopup.onClickSelect",
-			"click TowerEnterPopup.onClickStart", "wait 8", "click ChallengeLobbyUI.onClickAutoBattle", "wait 60", "show");
-		Assert.Contains("EndingPopup(Clone)/typewriter/label: " + LangPack.Get("EndingDesc_1"), shown);
-		Assert.True(SMUser.Instance.isEndingPlay);
-
-		Run("click EndingPopup.onClick", "wait 3");
-		Assert.Equal(1, SMUser.Instance.GetTowerClear(10));
-		shown = Run("click TowerResultPopup.onClickRetry", "wait 2", "click TowerEnterPopup.onClickStart", "wait 8", "wait 60", "show");
-		Assert.DoesNotContain("EndingPopup", shown);
-		Assert.Equal(2, SMUser.Instance.GetTowerClear(10));
+		for (int run = 0; run < 10 && !skillHit(); run++)
+		{
+			Run(run == 0 ? "wait 1" : "click TowerResultPopup.onClickRetry", "wait 2", "click ChoiceStageLevelCell[0].onClick", "click TowerEnterPopup.onClickStart", "wait 8");
+			for (int i = 0; i < 300 && !skillHit() && !Object.FindObjectOfType<TowerResultPopup>(); i++) Run("wait 0.2");
+		}
+		Assert.True(skillHit());
 	}
 
 	[Fact]
