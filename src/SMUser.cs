@@ -13,6 +13,7 @@ using UnityEngine;
 public class SMUser
 {
 	public const float UNLIMITED_ATTACK_SPEED = 100f;
+	const int START_REWARD_POOL_ID = 4;
 
 	const string SAVE_CHARACTER_KEY = "SaveCharacterKey";
 	const string SAVE_BOX_KEY = "SaveBoxKey";
@@ -42,7 +43,8 @@ public class SMUser
 		}
 	}
 
-	public static bool AutoAttack = false;
+	// On unless the tutorial's kill step turns it off.
+	public static bool AutoAttack = true;
 	public static bool IsSleepMode = false;
 
 	List<Box> m_boxes = new List<Box>();
@@ -116,10 +118,12 @@ public class SMUser
 		}
 		else
 		{
-			// A new player starts with the first character holding the first weapon.
+			// A new player starts with the first character holding the first weapon, and the start
+			// pool's potions for the tutorial's potion step.
 			EquipCharacter = new Character(CharacterTable.Datas[0]);
 			Weapon weapon = InventoryManager.Instance.AddWeapon(WeaponTable.Datas[0]);
 			EquipCharacter.EquipWeapon(weapon, true);
+			GainReward(RewardPoolTable.GetData(START_REWARD_POOL_ID));
 		}
 	}
 

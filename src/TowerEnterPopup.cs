@@ -499,6 +499,13 @@ public class TowerEnterPopup : PopupUI
             {
                 if (Wealth.Instance.UseTowerTicket(m_selectTowerData.Ticket))
                 {
+                    // The auto-button step points into this popup, so an untapped one closes as
+                    // the run starts.
+                    if (TutorialManager.ExtraCallback != null)
+                    {
+                        TutorialManager.ExtraCallback = null;
+                        DH_Singleton<TutorialManager>.Instance.HidePopup();
+                    }
                     SoundManager.instance.PlaySound(SoundManager.SoundType.effect, "effect_jing", false);
                     if (m_ticketSpine)
                     {

@@ -119,10 +119,12 @@ public class UnitUI : RHMonoBehaviour
 
 		unit.AddHP(damage, (u) =>
 		{
+			// The reward is rolled before the death callback moves the tutorial on.
+			bool lobby = UI_Singleton<GameLayer>.Instance;
+			if (lobby) u.UnitData.GetReward(true);
 			if (null != deathCallback) deathCallback(u);
-			if (UI_Singleton<GameLayer>.Instance)
+			if (lobby)
 			{
-				u.UnitData.GetReward(true);
 				DieAnimation(null);
 				Invoke("showNextUnit", NEXT_UNIT_DELAY_SEC);
 			}

@@ -27,6 +27,8 @@ public class WeaponFactoryUI : UI_Singleton<WeaponFactoryUI>
 		}
 		if (m_grid) m_grid.reposition();
 		Refresh();
+		// Arriving here from the factory step, the finger moves on to the make button.
+		TutorialManager.Instance.CheckMakeWeaponTutorial();
 	}
 
 	void Refresh()

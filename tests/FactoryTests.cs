@@ -8,14 +8,19 @@ public class FactoryTests : GameTest
 	public void CraftingPaysTheRecipeAndEquipsTheNewWeapon()
 	{
 		FinishTutorial();
+		PlayerPrefs.DeleteKey(Config.SAVE_TUTORIAL_KEY + 100);
 		Start("Lobby");
-		Give(RewardType.Gold, 0, 150); Give(RewardType.Material, 1, 2); Give(RewardType.Item, 1, 1);
+		Give(RewardType.Gold, 0, 150); Give(RewardType.Item, 1, 1); Give(RewardType.Material, 1, 2);
 		long gold = Wealth.Instance.Gold;
 		int materials = InventoryManager.Instance.GetMaterialCount(1), weapons = InventoryManager.Instance.Weapons.Count;
 
-		Run("click LobbyUI.onClickMakeWeapon", "wait 2");
+		// Once a recipe can be paid, the tutorial points at the factory, then at its make button.
+		Assert.Contains("textLabel: " + LangPack.Get("Tutorial_Text_100"), Run("show"));
+		string shown = Run("click TutorialTouchGuidePopup.onClickFinger", "wait 2", "show");
 		Assert.Equal("WeaponFactory", Engine.ActiveScene);
-		Run("click WeaponFactoryUI.onClickMakeWeapon", "click WeaponFactoryPopup.onClickMakeWeapon", "click MakeWeaponResultPopup.onClickEquip");
+		Assert.Contains("textLabel: " + LangPack.Get("Tutorial_Text_101"), shown);
+		Run("click TutorialTouchGuidePopup.onClickFinger", "click WeaponFactoryPopup.onClickMakeWeapon", "click MakeWeaponResultPopup.onClickEquip");
+		Assert.True(TutorialManager.Instance.TutorialMakeWeaponComplete);
 
 		Assert.Equal(gold - 100, Wealth.Instance.Gold);
 		Assert.Equal(materials - 2, InventoryManager.Instance.GetMaterialCount(1));

@@ -17,9 +17,11 @@ public abstract class GameTest
 	protected readonly StringWriter output = new StringWriter();
 	protected Host host;
 
-	/// <summary>Clears the objects of the last test and builds the scene, as the start does.</summary>
+	/// <summary>Clears the objects of the last test and builds the scene, as the start does. Auto
+	/// attack is off, so that no kill pays while a test counts (the restart tests see it on).</summary>
 	protected void Start(string scene)
 	{
+		SMUser.AutoAttack = false;
 		Engine.Reset();
 		host = new Host(output);
 		host.Start(scene);
@@ -31,11 +33,14 @@ public abstract class GameTest
 		SMUser.Instance.GainReward(new RewardResult(type, id, 0, value));
 	}
 
-	/// <summary>Plays the lobby tutorial to its end through its own steps, as a returning player has.</summary>
+	/// <summary>Plays the lobby and tower tutorials to their end through their own steps, as a
+	/// returning player has.</summary>
 	protected void FinishTutorial()
 	{
 		if (TutorialManager.Instance.isLobbyTutorial) Start("Lobby");
 		while (TutorialManager.Instance.isLobbyTutorial) TutorialManager.Instance.Next();
+		if (TutorialManager.Instance.isTowerTutorial) Start("Challenge");
+		while (TutorialManager.Instance.isTowerTutorial) TutorialManager.Instance.Next();
 		TutorialManager.Instance.CompleteTowerMoveTutorial();
 	}
 

@@ -50,7 +50,8 @@ public class GearTests : GameTest
 		Weapon weapon = NewWeapon(2);
 		int cell = InventoryManager.Instance.Weapons.IndexOf(weapon);
 
-		Run("click LobbyUI.onClickInventory", "wait 1", "click QuickSlotCell1.onClick", "click InventoryWeaponCell" + cell + ".onClick");
+		Run("click LobbyUI.onClickInventory", "wait 1", "click QuickSlotCell1.onClick",
+			"click InventoryWeaponCell" + cell % InventoryLayer.DEFAULT_COL + "[" + cell / InventoryLayer.DEFAULT_COL + "].onClick");
 		Assert.Same(weapon, QuickSlotManager.Instance.GetSlot(1));
 
 		Run("click InventoryPopup.onClickCancel", "wait 1", "click QuickSlotCell1.onClick");
@@ -163,5 +164,7 @@ public class GearTests : GameTest
 
 		string shown = Run("click LobbyUI.onClickCharacterInfo", "click CharacterInfoPopup.onClickBuffList", "show");
 		Assert.Contains(string.Format(LangPack.Get("BuffListCellCollect"), WeaponTable.GetData(1).name, WeaponTable.GetData(1).GetCollectBuffDesc()), shown);
+		// The rows carry the skills' values.
+		Assert.NotEqual(SkillTable.GetData(WeaponTable.GetData(1).CollectSkillID).descript, WeaponTable.GetData(1).GetCollectBuffDesc());
 	}
 }

@@ -87,6 +87,24 @@ public class LobbyTests : GameTest
 		Run("click ThumbnailBoxCell0.onPress", "wait 1", "click ThumbnailBoxCell0.onRelease");
 		Assert.True(SMUser.Instance.GetBoxCount(1) <= boxes - 3);
 		Assert.True(SMUser.Instance.GetBoxCount(1) > 0);
+
+		// Each reward kind comes up, and a kept item is revealed by name.
+		System.Func<long> materials = () => InventoryManager.Instance.Materials.Values.Sum(m => (long)m.Count), potions = () => PotionManager.Instance.Potions.Values.Sum(p => (long)p.count),
+			items = () => ItemManager.Instance.GetItemCount(1), wealth = () => Wealth.Instance.Gold + Wealth.Instance.Cash + Wealth.Instance.TowerTicket;
+		long[] before = { materials(), potions(), items(), wealth() };
+		bool revealed = false;
+		for (int i = 0; i < 60; i++)
+		{
+			SMUser.Instance.AddBox(new Box(BoxTable.GetData(1), 1, BoxRewardType.UnitDropRandom), true);
+			revealed |= Run("click ThumbnailBoxCell0.onClick", "wait 0.5", "show").Contains(string.Format(LangPack.Get("GainPopupText"), ""));
+		}
+		Assert.True(revealed);
+		Assert.True(materials() > before[0] && potions() > before[1] && items() > before[2] && wealth() > before[3]);
+
+		// Monsters drop the other boxes too: blue and ad boxes, and the boss a fixed yellow one.
+		int[] counts = { SMUser.Instance.GetBoxCount(2), SMUser.Instance.GetBoxCount(3), SMUser.Instance.GetBoxCount(4) };
+		for (int i = 0; i < 200; i++) { UnitTable.GetData(1).GetReward(true); UnitTable.GetData(3).GetReward(true); }
+		Assert.True(SMUser.Instance.GetBoxCount(2) > counts[0] && SMUser.Instance.GetBoxCount(3) > counts[1] && SMUser.Instance.GetBoxCount(4) > counts[2]);
 	}
 
 	[Fact]

@@ -20,6 +20,12 @@ public class MenuTests : GameTest
 		Assert.NotNull(Object.FindObjectOfType<PurchaseResultPopup>());
 		Assert.Equal(potions + 1, PotionManager.Instance.GetPotion(1).count);
 
+		// The other potions are sold too.
+		int second = PotionManager.Instance.GetPotion(2).count;
+		Give(RewardType.Diamond, 0, ShopTable.GetData(7).Price);
+		Run("click ShopItemCell[1].onClick", "click CommonConfirmGoldPopup.onClickOk");
+		Assert.Equal(second + 1, PotionManager.Instance.GetPotion(2).count);
+
 		Wealth.Instance.UseCash(Wealth.Instance.Cash);
 		shown = Run("click ShopItemCell[0].onClick", "click CommonConfirmGoldPopup.onClickOk", "show");
 		Assert.Contains(LangPack.Get("LackDia"), shown);

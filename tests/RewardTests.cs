@@ -44,5 +44,15 @@ public class RewardTests : GameTest
 		Assert.Equal(1, AttendanceManager.Instance.LastRewardIndex);
 		Assert.Equal(gold + 200, Wealth.Instance.Gold);
 		Assert.Contains("AttendancePopup(Clone)/AttendanceCell1/valueLabel: 200", Run("click OfflineRewardPopup.onClickOk", "wait 1", "show"));
+
+		// The seventh day pays what its pool row names.
+		var pool = RewardPoolTable.GetData(AttendanceManager.ATTENDANCE_REWARD_POOL_ID);
+		Assert.Equal(RewardType.Potion, pool.RewardTypes[6]);
+		PlayerPrefs.SetString(Config.SAVE_ATTENDANCE_KEY, Util.Encrypt("{\"LastRewardIndex\":5,\"LastDateTime\":\"" + DateTime.Now.AddDays(-1) + "\"}"));
+		AttendanceManager.Instance.LoadData();
+		int potions = PotionManager.Instance.GetPotion(pool.RewardIds[6]).count;
+		Start("Lobby");
+		Assert.Equal(6, AttendanceManager.Instance.LastRewardIndex);
+		Assert.Equal(potions + pool.RewardValues[6], PotionManager.Instance.GetPotion(pool.RewardIds[6]).count);
 	}
 }

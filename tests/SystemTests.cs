@@ -47,6 +47,12 @@ public class SystemTests : GameTest
 		Assert.Contains("PotionButtonUI0/nameLabel: Potion name 1", RunExample(player, "Lobby", "wait 1", "show"));
 	}
 
+	/// <summary>The value of the last line that starts with the path.</summary>
+	static string Last(string text, string path)
+	{
+		return text.Split('\n').Last(l => l.StartsWith(path)).Substring(path.Length).Trim();
+	}
+
 	[Fact]
 	public void TutorialStepsAdvanceByTapsAndResumeAfterARestart()
 	{
@@ -54,20 +60,40 @@ public class SystemTests : GameTest
 		string first = RunExample(player, "Lobby", "wait 1", "show", "click TutorialTouchGuidePopup.onClickFinger", "wait 3", "show");
 		Assert.Contains("textLabel: 몬스터를 터치해서 공격하세요", first);
 		Assert.Contains("textLabel: 물약을 사용하면 자동 공격이 켜집니다", first);
+		// The kill step's box drops, and the start's potions are there for the potion step.
+		Assert.NotEqual("0", Last(first, "ThumbnailBoxUI/ThumbnailBoxCell0/countLabel:"));
 
 		string again = RunExample(player, "Lobby", "wait 1", "show", "click TutorialTouchGuidePopup.onClickFinger", "wait 1", "show", "click TutorialTouchGuidePopup.onClickEmpty");
 		Assert.Contains("textLabel: 물약을 사용하면 자동 공격이 켜집니다", again);
 		Assert.Contains("textLabel: 좋아요! 이제 혼자 해보세요", again);
-		// The last lobby step walks through the lobby's buttons, one tap each.
+		Assert.DoesNotContain(LangPack.Get("LackPotion"), again);
+		Assert.Contains("PotionButtonUI0/timerUI/timerLabel", again);
+		// The last lobby steps walk through the lobby's buttons, one tap each, then open the box.
 		string third = RunExample(player, "Lobby", "wait 1", "click TutoriaButtonGuidePopup.onClickEmpty", "show",
 			"click TutorialButtonObject.onClick", "click TutoriaButtonGuidePopup.onClickEmpty", "click TutorialButtonObject.onClick",
-			"click TutoriaButtonGuidePopup.onClickEmpty", "click TutorialButtonObject.onClick", "click TutoriaButtonGuidePopup.onClickEmpty");
+			"click TutoriaButtonGuidePopup.onClickEmpty", "click TutorialButtonObject.onClick", "click TutoriaButtonGuidePopup.onClickEmpty", "wait 1", "show",
+			"click TutorialTouchGuidePopup.onClickFinger", "wait 1", "show");
 		Assert.Contains("TutorialButtonObject0/textLabel: 무기를 만들려면 여기를 누르세요", third);
+		Assert.Contains("textLabel: 상자를 눌러 열어보세요", third);
+		Assert.DoesNotContain("TutorialTouchGuidePopup", third.Substring(third.LastIndexOf("textLabel: 상자를 눌러 열어보세요")).Split('\n', 2)[1]);
 
-		// The lobby steps are done for good; the one-off pointer to the tower follows.
-		string fourth = RunExample(player, "Lobby", "wait 1", "show");
+		// The lobby steps are done for good; auto attack is on after a restart, and the one-off
+		// pointer to the tower follows. Gold from the kills buys a ticket.
+		string fourth = RunExample(player, "Lobby", "wait 1", "show", "wait 60", "click LobbyUI.onClickShop", "click toggleButtons.onClickButton 1",
+			"click ShopTowerCell.onClick", "click ShopTowerConfirmPopup.onClick", "click CommonConfirmGoldPopup.onClickOk");
 		Assert.DoesNotContain("TutoriaButtonGuidePopup", fourth);
 		Assert.Contains("textLabel: 탑에 도전하세요", fourth);
+		Assert.Contains("damageLabel", fourth);
+
+		// Entered from the lobby's button, the auto-button step closes as the run starts; the
+		// tower steps follow at the first monster.
+		string tower = RunExample(player, "Lobby", "wait 1", "click LobbyUI.onClickChallenge", "wait 3", "show", "click TowerEnterPopup.onClickStart",
+			"wait 2", "show", "wait 6", "show", "click TutorialTouchGuidePopup.onClickFinger", "wait 1", "show", "click TutorialTouchGuidePopup.onClickFinger", "wait 3", "show");
+		string[] parts = tower.Split("textLabel: 자동 전투를 켜보세요");
+		Assert.Equal(2, parts.Length);
+		Assert.Contains("textLabel: 공격 버튼을 눌러 공격하세요", parts[1]);
+		Assert.Contains("textLabel: 방어 버튼으로 몬스터의 공격을 막으세요", parts[1]);
+		Assert.DoesNotContain("TutorialTouchGuidePopup", parts[1].Substring(parts[1].LastIndexOf("방어 버튼으로")).Split('\n', 2)[1]);
 	}
 
 	[Fact]
