@@ -65,6 +65,12 @@ public abstract class GameTest
 		}
 	}
 
+	/// <summary>The host's name for the index-th weapon cell of a grid with rows of columns cells.</summary>
+	protected static string WeaponCell(int index, int columns)
+	{
+		return "InventoryWeaponCell" + index % columns + "[" + index / columns + "]";
+	}
+
 	/// <summary>Runs the commands and returns what they printed.</summary>
 	protected string Run(params string[] commands)
 	{

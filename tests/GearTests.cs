@@ -50,8 +50,7 @@ public class GearTests : GameTest
 		Weapon weapon = NewWeapon(2);
 		int cell = InventoryManager.Instance.Weapons.IndexOf(weapon);
 
-		Run("click LobbyUI.onClickInventory", "wait 1", "click QuickSlotCell1.onClick",
-			"click InventoryWeaponCell" + cell % InventoryLayer.DEFAULT_COL + "[" + cell / InventoryLayer.DEFAULT_COL + "].onClick");
+		Run("click LobbyUI.onClickInventory", "wait 1", "click QuickSlotCell1.onClick", "click " + WeaponCell(cell, InventoryLayer.DEFAULT_COL) + ".onClick");
 		Assert.Same(weapon, QuickSlotManager.Instance.GetSlot(1));
 
 		Run("click InventoryPopup.onClickCancel", "wait 1", "click QuickSlotCell1.onClick");

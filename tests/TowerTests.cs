@@ -76,7 +76,7 @@ public class TowerTests : GameTest
 		for (int i = 0; i < recipe.MaterialIDs.Length; i++) Give(RewardType.Material, recipe.MaterialIDs[i], recipe.MaterialValues[i]);
 		for (int i = 0; i < recipe.ItemIDs.Length; i++) Give(RewardType.Item, recipe.ItemIDs[i], recipe.ItemValues[i]);
 		int cell = WeaponTable.Datas.FindAll(d => 0 < d.RecipeID).IndexOf(data);
-		Run("click LobbyUI.onClickMakeWeapon", "wait 2", "click InventoryWeaponCell" + cell % WeaponFactoryUI.DEFAULT_COL + "[" + cell / WeaponFactoryUI.DEFAULT_COL + "].onClick",
+		Run("click LobbyUI.onClickMakeWeapon", "wait 2", "click " + WeaponCell(cell, WeaponFactoryUI.DEFAULT_COL) + ".onClick",
 			"click WeaponFactoryUI.onClickMakeWeapon", "click WeaponFactoryPopup.onClickMakeWeapon", "click MakeWeaponResultPopup.onClickEquip", "click FactoryUI.onClickBack", "wait 3");
 		Assert.Equal(data, SMUser.Instance.EquipCharacter.equipWeapon.WeaponData);
 	}
