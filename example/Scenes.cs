@@ -59,6 +59,13 @@ public static class Scenes
 		return template.GetComponent<T>() ?? template.AddComponent<T>();
 	}
 
+	/// <summary>A row prefab: not in the scene, its copies come out active.</summary>
+	static void Row<T>(ScrollViewGrid grid) where T : Component
+	{
+		UnityEngine.Object.Destroy(grid.scrollViewItem);
+		grid.scrollViewItem = Resources.Load<GameObject>("UI/" + typeof(T).Name);
+	}
+
 	static InventoryCell[] Cells<T>(GameObject row, int count) where T : InventoryCell
 	{
 		return Children<T>(row.transform, count);
@@ -146,10 +153,10 @@ public static class Scenes
 				info.m_cells = Children<SimpleMaterialCell>(info, 4, (c, i) => c.gameObject.SetActive(false));
 				info.m_towerCells = Children<SimpleMaterialCell>(info, 4, (c, i) => c.gameObject.SetActive(false));
 				break;
-			// These rows are copies that stay as they are made, so each template is a live, empty row.
-			case "BuffListPopup": go.GetComponent<BuffListPopup>().m_grid.scrollViewItem.AddComponent<BuffListCell>(); break;
-			case "OfflineRewardPopup": go.GetComponent<OfflineRewardPopup>().m_grid.scrollViewItem.AddComponent<OfflineRewardCell>(); break;
-			case "PurchaseResultPopup": go.GetComponent<PurchaseResultPopup>().m_grid.scrollViewItem.AddComponent<PurchaseResultCell>(); break;
+			// These rows are copies that stay as they are made, so each template is a prefab.
+			case "BuffListPopup": Row<BuffListCell>(go.GetComponent<BuffListPopup>().m_grid); break;
+			case "OfflineRewardPopup": Row<OfflineRewardCell>(go.GetComponent<OfflineRewardPopup>().m_grid); break;
+			case "PurchaseResultPopup": Row<PurchaseResultCell>(go.GetComponent<PurchaseResultPopup>().m_grid); break;
 			case "WeaponEnchantPopup": Item<MaterialCell>(go.GetComponent<WeaponEnchantPopup>().m_listItemObject); break;
 			case "WeaponFactoryPopup": Item<MaterialCell>(go.GetComponent<WeaponFactoryPopup>().m_listItemObject); break;
 			case "GainEffectPopup": go.GetComponent<GainEffectPopup>().m_spine.skeletonDataAsset = GainEffect(); break;
@@ -236,6 +243,13 @@ public static class Scenes
 	static void Units(UnitUI unit)
 	{
 		Item<DamageUI>(unit.m_damageUIItem);
+		Bubble(unit.m_speechBubbleUI);
+	}
+
+	/// <summary>A speech bubble's typewriter types into the bubble's label.</summary>
+	static void Bubble(SpeechBubbleUI bubble)
+	{
+		bubble.m_typewriter.m_label = bubble.m_label;
 	}
 
 	static void Factory()
@@ -247,8 +261,7 @@ public static class Scenes
 		var weapons = factory.m_weaponFactoryObject.AddComponent<WeaponFactoryUI>();
 		Item<InventoryRowCell>(weapons.m_grid.scrollViewItem).m_cells = Cells<InventoryWeaponCell>(weapons.m_grid.scrollViewItem, WeaponFactoryUI.DEFAULT_COL);
 		var awaken = factory.m_awakenObject.AddComponent<AwakeningUI>();
-		// The step cells are copies that stay as made, so the template is a live row.
-		awaken.m_stepGrid.scrollViewItem.AddComponent<AwakenStepCell>();
+		Row<AwakenStepCell>(awaken.m_stepGrid);
 		awaken.m_materials.AddRange(Children<MaterialCell>(awaken.m_materialsObject.transform, 4));
 	}
 
@@ -258,6 +271,7 @@ public static class Scenes
 		Item<DropEffectObject>(Root<DropEffectManager>().m_itemObject);
 		var layer = Root<ChallengeLayer>();
 		Units(layer.m_unitUI);
+		Bubble(layer.m_characterUI.m_speechBubbleUI);
 		// The enemy points lie a screen apart and the walk to the next one takes about a second.
 		layer.m_fixedParallaxNode.Width = 600f;
 		layer.m_fixedParallaxNode.Speed = 3000f;

@@ -134,15 +134,16 @@ public class GearTests : GameTest
 		Assert.Equal(step + 1, SMUser.Instance.EquipCharacter.AwakenData.id);
 		Assert.Equal(0, Wealth.Instance.Gold);
 
-		// The steps are listed; a later one previews; at the last step no costs are left.
+		// The steps are listed, each once; a later one previews; at the last step no costs are left.
+		Assert.Equal(AwakenTable.Datas.Count, Object.FindObjectsOfType<AwakenStepCell>().Length);
 		string shown = Run("show");
 		Assert.Contains("numberLabel: m", shown);
 		Assert.Contains("materialsObject/MaterialCell0", shown);
-		Assert.Contains("selectSimpleCharacterUI/nameLabel: " + AwakenTable.GetData(AwakenTable.Datas.Count).name, Run("click AwakenStepCell[" + AwakenTable.Datas.Count + "].onClick", "show"));
+		Assert.Contains("selectSimpleCharacterUI/nameLabel: " + AwakenTable.GetData(AwakenTable.Datas.Count).name, Run("click AwakenStepCell[" + (AwakenTable.Datas.Count - 1) + "].onClick", "show"));
 		while (character.AwakenData.Next != 0)
 		{
 			Give(RewardType.Gold, 0, 500); Give(RewardType.Material, 2, 1); Give(RewardType.Item, 1, 1);
-			Run("click AwakenStepCell[" + character.AwakenData.Next + "].onClick", "click AwakeningUI.onClickAwaken", "wait 5");
+			Run("click AwakenStepCell[" + (character.AwakenData.Next - 1) + "].onClick", "click AwakeningUI.onClickAwaken", "wait 5");
 		}
 		shown = Run("show");
 		Assert.Contains("buttonLabel: MAX", shown);

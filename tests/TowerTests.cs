@@ -94,7 +94,13 @@ public class TowerTests : GameTest
 			Assert.NotNull(weapon);
 			Make(weapon);
 			int clears = SMUser.Instance.GetTowerClear(floor);
-			string shown = Run("click LobbyUI.onClickChallenge", "wait 2", "click ChoiceStageLevelCell[0].onClick", "click TowerEnterPopup.onClickStart", "wait 8", "wait 60", "show");
+			// The talk before the boss plays on a floor's first entries and is typed into both bubbles.
+			var tower = TowerTable.GetData(floor);
+			bool talks = SMUser.Instance.GetTowerEnter(floor) <= 1;
+			Run("click LobbyUI.onClickChallenge", "wait 2", "click ChoiceStageLevelCell[0].onClick", "click TowerEnterPopup.onClickStart");
+			string shown = Watch(68);
+			Assert.Equal(talks, shown.Contains("characterUI/speechBubbleUI/label: " + LangPack.Get(tower.CharacterDialogues).Split('/')[0]));
+			Assert.Equal(talks, shown.Contains("unitUI/speechBubbleUI/label: " + LangPack.Get(tower.BossDialogues).Split('/')[0]));
 			if (floor < TowerTable.Datas.Count)
 			{
 				Assert.Equal(clears + 1, SMUser.Instance.GetTowerClear(floor));
@@ -103,6 +109,8 @@ public class TowerTests : GameTest
 			}
 			else
 			{
+				Assert.Contains("characterUI/speechBubbleUI/label: " + LangPack.Get(tower.EndCharacterDialogues), shown);
+				Assert.Contains("unitUI/speechBubbleUI/label: " + LangPack.Get(tower.EndBossDialogues), shown);
 				Assert.Contains("EndingPopup(Clone)/typewriter/label: " + LangPack.Get("EndingDesc_1"), shown);
 				Assert.True(SMUser.Instance.isEndingPlay);
 				Run("click EndingPopup.onClick", "wait 3");
@@ -115,6 +123,14 @@ public class TowerTests : GameTest
 		string again = Run("click TowerEnterPopup.onClickStart", "wait 8", "wait 60", "show");
 		Assert.DoesNotContain("EndingPopup", again);
 		Assert.Equal(2, SMUser.Instance.GetTowerClear(TowerTable.Datas.Count));
+	}
+
+	/// <summary>Waits the seconds out, showing the screen after each one, and returns all it showed.</summary>
+	string Watch(int seconds)
+	{
+		var shown = new System.Text.StringBuilder();
+		for (int i = 0; i < seconds; i++) shown.Append(Run("wait 1", "show"));
+		return shown.ToString();
 	}
 
 	[Fact]
