@@ -5,6 +5,7 @@
  * uses the material id and rate arrays for its material check and roll.
  */
 using UnityEngine;
+using System.Globalization;
 
 public class DropEntity : RHEntity
 {
@@ -78,28 +79,28 @@ public class DropEntity : RHEntity
         {
             var list = data.GetString("BoxOpenMaterialRate").Split('/');
             BoxOpenMaterialRate = new float[list.Length];
-            for (int i = 0; i < list.Length; i++) { BoxOpenMaterialRate[i] = float.Parse(list[i]); }
+            for (int i = 0; i < list.Length; i++) { BoxOpenMaterialRate[i] = float.Parse(list[i], CultureInfo.InvariantCulture); }
         }
 
         if (0 < data.GetString("BoxOpenWealthRates").Length)
         {
             var list = data.GetString("BoxOpenWealthRates").Split('/');
             BoxOpenWealthRates = new float[list.Length];
-            for (int i = 0; i < list.Length; i++) { BoxOpenWealthRates[i] = float.Parse(list[i]); }
+            for (int i = 0; i < list.Length; i++) { BoxOpenWealthRates[i] = float.Parse(list[i], CultureInfo.InvariantCulture); }
         }
 
         if (0 < data.GetString("BoxOpenItemRates").Length)
         {
             var list = data.GetString("BoxOpenItemRates").Split('/');
             BoxOpenItemRates = new float[list.Length];
-            for (int i = 0; i < list.Length; i++) { BoxOpenItemRates[i] = float.Parse(list[i]); }
+            for (int i = 0; i < list.Length; i++) { BoxOpenItemRates[i] = float.Parse(list[i], CultureInfo.InvariantCulture); }
         }
 
         if (0 < data.GetString("BoxOpenPotionRates").Length)
         {
             var list = data.GetString("BoxOpenPotionRates").Split('/');
             BoxOpenPotionRates = new float[list.Length];
-            for (int i = 0; i < list.Length; i++) { BoxOpenPotionRates[i] = float.Parse(list[i]); }
+            for (int i = 0; i < list.Length; i++) { BoxOpenPotionRates[i] = float.Parse(list[i], CultureInfo.InvariantCulture); }
         }
 
         if (0 < data.GetString("BoxOpenWealthMinValues").Length)

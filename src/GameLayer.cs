@@ -331,9 +331,7 @@ public class GameLayer : UI_Singleton<GameLayer>
                     CancelInvoke("showAttackGauge");
                 }
 
-                if (SMUser.AutoAttack) { 
-                    Invoke("showAttackGauge", 3.0f);
-                }
+                Invoke("showAttackGauge", 3.0f);
                 
                 DH_Singleton<QuestManager>.Instance.AddQuestValue(QuestType.TouchAttack, 1, 0);
                 

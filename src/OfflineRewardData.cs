@@ -6,6 +6,7 @@
  */
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class OfflineRewardData : RHEntity
 {
@@ -79,7 +80,7 @@ public class OfflineRewardData : RHEntity
 				RewardRates = new float[ arr.Length ];
 				for( int i=0; i<arr.Length; i++ )
 				{
-					RewardRates[i] = float.Parse( arr[i] );
+					RewardRates[i] = float.Parse( arr[i], CultureInfo.InvariantCulture );
 				}
 			}
 		}

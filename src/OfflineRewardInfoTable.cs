@@ -7,6 +7,7 @@
  */
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class OfflineRewardInfoTable : Lorneren.DataTable
 {
@@ -91,7 +92,7 @@ public class OfflineRewardInfoTable : Lorneren.DataTable
 					RewardIconScale = new float[ arr.Length ];
 					for( int i=0; i<arr.Length; i++ )
 					{
-						RewardIconScale[i] = float.Parse( arr[i] );
+						RewardIconScale[i] = float.Parse( arr[i], CultureInfo.InvariantCulture );
 					}
 				}
 			}

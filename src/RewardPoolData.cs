@@ -6,6 +6,7 @@
  */
 using UnityEngine;
 using System;
+using System.Globalization;
 
 public class RewardPoolData : RHEntity
 {
@@ -71,8 +72,7 @@ public class RewardPoolData : RHEntity
             }
         }
 
-        // Rates are parsed with float.Parse, which follows the current culture's number format;
-        // "0.5/0.25" gives {0.5, 0.25} where the decimal separator is a dot.
+        // Rates are written with a dot whatever the device's locale: "0.5/0.25" gives {0.5, 0.25}.
         if (data.Get("RewardRates") != null && data.GetString("RewardRates").Length > 0)
         {
             string[] rrate_array = data.GetString("RewardRates").Split(new char[] { '/' });
@@ -82,7 +82,7 @@ public class RewardPoolData : RHEntity
                 RewardRates = new float[rrate_array.Length];
                 for (int i = 0; i < rrate_array.Length; i++)
                 {
-                    RewardRates[i] = float.Parse(rrate_array[i]);
+                    RewardRates[i] = float.Parse(rrate_array[i], CultureInfo.InvariantCulture);
                 }
             }
         }

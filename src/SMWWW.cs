@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 using System.Net;
+using System.Globalization;
 using System;
 
 
@@ -69,13 +70,16 @@ public class SMWWW : MonoBehaviour {
 
         if(web.error != null) {
             Debug.LogError("web.error=" + web.error);
+            web.Dispose();
             if(callback != null)
                 callback(false, null);
             yield break;
         }
 
+        string text = web.text;
+        web.Dispose();
         if(callback != null)
-            callback(true, web.text);
+            callback(true, text);
     }
 
     #region Google
@@ -102,7 +106,7 @@ public class SMWWW : MonoBehaviour {
             
             HttpWebResponse webResponse = (HttpWebResponse)webRequest.GetResponse();
             if(webResponse.StatusCode == HttpStatusCode.OK) {
-                DateTime webServerTime = Convert.ToDateTime(webResponse.Headers.Get("Date"));
+                DateTime webServerTime = Convert.ToDateTime(webResponse.Headers.Get("Date"), CultureInfo.InvariantCulture);
 
                 m_serverTime = webServerTime;
                 m_lastUpdateTime = DateTime.Now;

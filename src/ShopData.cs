@@ -6,6 +6,7 @@
  * provide type or list whose column is too short.
  */
 using UnityEngine;
+using System.Globalization;
 
 public class ShopData : RHEntity
 {
@@ -129,7 +130,7 @@ public class ShopData : RHEntity
             RewardRates = new float[nnn.Length];
             for (int i = 0; i < nnn.Length; i++)
             {
-                RewardRates[i] = float.Parse(nnn[i]);
+                RewardRates[i] = float.Parse(nnn[i], CultureInfo.InvariantCulture);
             }
         }
 

@@ -258,7 +258,7 @@ public class TowerResultPopup : PopupUI
             setReward(success);
 
             if (m_doubleRewardButton)
-                m_doubleRewardButton.Enabled = false;
+                m_doubleRewardButton.Enabled = !success;
 
             if (m_menuGrid)
                 m_menuGrid.Reposition();

@@ -10,6 +10,7 @@
 using Lorneren;
 using System.Collections.Generic;
 using UnityEngine;
+using System.Globalization;
 
 public class UnitData : DropEntity
 {
@@ -136,7 +137,7 @@ public class UnitData : DropEntity
             DropBoxRates = new float[list.Length];
             for (int i = 0; i < list.Length; i++)
             {
-                DropBoxRates[i] = float.Parse(list[i]);
+                DropBoxRates[i] = float.Parse(list[i], CultureInfo.InvariantCulture);
             }
         }
 
@@ -156,7 +157,7 @@ public class UnitData : DropEntity
             DropItemRates = new float[list.Length];
             for (int i = 0; i < list.Length; i++)
             {
-                DropItemRates[i] = float.Parse(list[i]);
+                DropItemRates[i] = float.Parse(list[i], CultureInfo.InvariantCulture);
             }
         }
 
@@ -224,9 +225,9 @@ public class UnitData : DropEntity
     {
         var resultList = new List<RewardResult>();
 
-        // Unity's integer Random.Range excludes the maximum, so min 10 and max 20 yields 10 to 19,
-        // and equal bounds yield the minimum.
-        int rewardGold = Random.Range(DropMinGold, DropMaxGold);
+        // Unity's integer Random.Range excludes its maximum, so the bound is one past the column's
+        // maximum: min 10 and max 20 yields 10 to 20.
+        int rewardGold = Random.Range(DropMinGold, DropMaxGold + 1);
         if (isGain) Wealth.Instance.AddGold(rewardGold);
         // A zero roll still goes through AddGold when isGain is true, but gets no effect and no
         // result entry.
@@ -236,7 +237,7 @@ public class UnitData : DropEntity
             resultList.Add(new RewardResult(RewardType.Gold, 0, 0, rewardGold, BoxRewardType.None));
         }
         
-        int rewardDiamond = Random.Range(DropMinDia, DropMaxDia);
+        int rewardDiamond = Random.Range(DropMinDia, DropMaxDia + 1);
         if (isGain) Wealth.Instance.AddCash(rewardDiamond);
         if(0 < rewardDiamond)
         {

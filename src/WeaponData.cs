@@ -6,6 +6,7 @@
  * skill-table description with this weapon's bonus value.
  */
 using UnityEngine;
+using System.Globalization;
 
 public class WeaponData : InventoryEntity
 {
@@ -89,35 +90,35 @@ public class WeaponData : InventoryEntity
 		{
 			var list = data.GetString("SkillMinValues").Split('/');
 			SkillMinValues = new float[list.Length];
-			for (int i = 0; i < list.Length; i++) { SkillMinValues[i] = float.Parse(list[i]); }
+			for (int i = 0; i < list.Length; i++) { SkillMinValues[i] = float.Parse(list[i], CultureInfo.InvariantCulture); }
 		}
 
 		if (0 < data.GetString("SkillMaxValues").Length)
 		{
 			var list = data.GetString("SkillMaxValues").Split('/');
 			SkillMaxValues = new float[list.Length];
-			for (int i = 0; i < list.Length; i++) { SkillMaxValues[i] = float.Parse(list[i]); }
+			for (int i = 0; i < list.Length; i++) { SkillMaxValues[i] = float.Parse(list[i], CultureInfo.InvariantCulture); }
 		}
 
 		if (0 < data.GetString("SkillGainRates").Length)
 		{
 			var list = data.GetString("SkillGainRates").Split('/');
 			SkillGainRates = new float[list.Length];
-			for (int i = 0; i < list.Length; i++) { SkillGainRates[i] = float.Parse(list[i]); }
+			for (int i = 0; i < list.Length; i++) { SkillGainRates[i] = float.Parse(list[i], CultureInfo.InvariantCulture); }
 		}
 
 		if (0 < data.GetString("SkillMinChances").Length)
 		{
 			var list = data.GetString("SkillMinChances").Split('/');
 			SkillMinChances = new float[list.Length];
-			for (int i = 0; i < list.Length; i++) { SkillMinChances[i] = float.Parse(list[i]); }
+			for (int i = 0; i < list.Length; i++) { SkillMinChances[i] = float.Parse(list[i], CultureInfo.InvariantCulture); }
 		}
 
 		if (0 < data.GetString("SkillMaxChances").Length)
 		{
 			var list = data.GetString("SkillMaxChances").Split('/');
 			SkillMaxChances = new float[list.Length];
-			for (int i = 0; i < list.Length; i++) { SkillMaxChances[i] = float.Parse(list[i]); }
+			for (int i = 0; i < list.Length; i++) { SkillMaxChances[i] = float.Parse(list[i], CultureInfo.InvariantCulture); }
 		}
 
 		CollectSkillID = data.GetInt("CollectSkillID");

@@ -4,6 +4,7 @@
  * in WeaponEnchantTable scale a base amount by these multipliers and round down.
  */
 using UnityEngine;
+using System.Globalization;
 
 public class WeaponEnchantData : RHEntity
 {
@@ -51,7 +52,7 @@ public class WeaponEnchantData : RHEntity
         // string gives one empty piece, which float.Parse rejects with a FormatException.
         string[] list = data.GetString("EnchantFailRate").Split('/');
         EnchantFailRate = new float[list.Length];
-        for (int i = 0; i < list.Length; i++) { EnchantFailRate[i] = float.Parse(list[i]); }
+        for (int i = 0; i < list.Length; i++) { EnchantFailRate[i] = float.Parse(list[i], CultureInfo.InvariantCulture); }
         EnchantTicketPrice = data.GetInt("EnchantTicketPrice");
     }
 

@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 public class DataTests : GameTest
@@ -19,5 +20,17 @@ public class DataTests : GameTest
 		var weapon = WeaponTable.GetData(2);
 		Assert.Equal(2, RecipeTable.GetData(weapon.RecipeID).ProductionID);
 		Assert.NotNull(UnitTable.GetData(weapon.AppearMonster));
+
+		// Rates are read the same on a device whose locale writes a decimal comma.
+		var culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try
+		{
+			var rows = new JSONObject(((TextAsset)Resources.Load("RewardPool", typeof(TextAsset))).text).ToList();
+			Assert.Equal(new[] { 0.5f, 0.5f }, new RewardPoolData(rows.Find(r => r.GetInt("ID") == 3)).RewardRates);
+			rows = new JSONObject(((TextAsset)Resources.Load("Units", typeof(TextAsset))).text).ToList();
+			Assert.Equal(0.2f, new UnitData(rows[0]).BoxOpenItemRates[0]);
+		}
+		finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
 	}
 }

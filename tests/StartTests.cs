@@ -12,5 +12,12 @@ public class StartTests : GameTest
 		Run("wait 30");
 		Assert.Equal("Lobby", Engine.ActiveScene);
 		Assert.NotNull(Object.FindObjectOfType<LobbyUI>());
+
+		// A device whose locale keeps another calendar reads the server's time and starts too.
+		var culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("th-TH");
+		try { Start("Lobby"); }
+		finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+		Assert.NotNull(Object.FindObjectOfType<LobbyUI>());
 	}
 }

@@ -23,8 +23,14 @@ public class TowerTests : GameTest
 		Assert.Contains("TowerResultPopup(Clone)/goldValueLabel", shown);
 		Assert.True(Wealth.Instance.Gold > gold);
 
-		// The double reward pays the run's drops once more after the video.
+		// A video closed early pays nothing and leaves the double reward for another try; watched,
+		// it pays the run's drops once more.
 		long won = Wealth.Instance.Gold - gold;
+		AdvertisementManager.Closed = true;
+		try { Run("click TowerResultPopup.onClickDoubleReward"); }
+		finally { AdvertisementManager.Closed = false; }
+		Assert.Equal(gold + won, Wealth.Instance.Gold);
+		Assert.True(Object.FindObjectOfType<TowerResultPopup>().m_doubleRewardButton.Enabled);
 		Run("click TowerResultPopup.onClickDoubleReward");
 		Assert.Equal(gold + 2 * won, Wealth.Instance.Gold);
 

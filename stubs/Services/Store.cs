@@ -1,19 +1,22 @@
 // Stand-ins for the ad, billing and cloud-save services the game calls: AdvertisementManager
-// (no ad network: a rewarded video or interstitial plays to its end), BillingManager (no store:
-// every purchase answers unpaid unless test code sets Paid), CloudManager and
-// GooglePlaySavedGamesManager (cloud save kept in local files). Own code, members that src/ calls.
+// (no ad network: a rewarded video or interstitial plays to its end; a rewarded one is closed
+// early where test code sets Closed), BillingManager (no store: every purchase answers unpaid
+// unless test code sets Paid), CloudManager and GooglePlaySavedGamesManager (cloud save kept in
+// local files). Own code, members that src/ calls.
 using System;
 using System.IO;
 using SA.Common.Pattern;
 using UnityEngine;
 
-/// <summary>Ad network: no ads here; a requested video is watched to its end.</summary>
+/// <summary>Ad network: no ads here; a requested video is watched to its end, unless the player
+/// closes it early (Closed).</summary>
 public class AdvertisementManager : Singleton<AdvertisementManager>
 {
     public static DateTime LastShopGoldTime;
     public static DateTime LastOpenAdBoxTime;
+    public static bool Closed;
 
-    public void ShowRewardBasedVideo(Action<bool> callback) { if (callback != null) callback(true); }
+    public void ShowRewardBasedVideo(Action<bool> callback) { if (callback != null) callback(!Closed); }
     public void ShowInterstitial(Action<bool> callback) { if (callback != null) callback(true); }
 }
 
