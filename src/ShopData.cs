@@ -126,11 +126,11 @@ public class ShopData : RHEntity
         // RewardRates keeps its earlier value.
         if (data.Get("RewardRates") != null && data.GetString("RewardRates").Length > 1)
         {
-            string[] nnn = data.GetString("RewardRates").Split(new char[] { '/' });
-            RewardRates = new float[nnn.Length];
-            for (int i = 0; i < nnn.Length; i++)
+            string[] splittedRates = data.GetString("RewardRates").Split(new char[] { '/' });
+            RewardRates = new float[splittedRates.Length];
+            for (int i = 0; i < splittedRates.Length; i++)
             {
-                RewardRates[i] = float.Parse(nnn[i], CultureInfo.InvariantCulture);
+                RewardRates[i] = float.Parse(splittedRates[i], CultureInfo.InvariantCulture);
             }
         }
 

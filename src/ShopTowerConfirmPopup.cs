@@ -64,8 +64,7 @@ public class ShopTowerConfirmPopup : PopupUI
                     data.shoptowerCell.SetCounting(v);
                     if (m_button)
                     {
-                        dhUIButton tempButton = m_button;
-                        tempButton.SetValue(string.Format("{0}", data.shoptowerCell.Data.Price * v));
+                        m_button.SetValue(string.Format("{0}", data.shoptowerCell.Data.Price * v));
                     }
                 };
                 m_countingUI.OnPlayLoopSound = PlayLoopSound;
@@ -73,8 +72,7 @@ public class ShopTowerConfirmPopup : PopupUI
 
                 if (m_button)
                 {
-                    dhUIButton tempButton = m_button;
-                    tempButton.SetValue(string.Format("{0}", data.shoptowerCell.Data.Price * data.shoptowerCell.m_countingUI.Count));
+                    m_button.SetValue(string.Format("{0}", data.shoptowerCell.Data.Price * data.shoptowerCell.m_countingUI.Count));
                 }
             }
             // The loop runs over rewardTypes but indexes RewardIds, m_cellSprites and m_cellNames

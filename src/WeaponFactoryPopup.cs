@@ -111,12 +111,12 @@ public class WeaponFactoryPopup : PopupUI
             {
                 for (int i = 0; i < data.MaterialIDs.Length; ++i)
                 {
-                    MaterialCell cell1 = getCacheMaterialCell();
+                    MaterialCell materialCell = getCacheMaterialCell();
 
-                    if (cell1)
+                    if (materialCell)
                     {
                         MaterialData materialData = MaterialTable.GetData(data.MaterialIDs[i]);
-                        cell1.Show(materialData, data.MaterialValues[i]);
+                        materialCell.Show(materialData, data.MaterialValues[i]);
                     }
                 }
             }

@@ -65,18 +65,18 @@ public class WeaponInfoPopup : PopupUI
             {
                 // The monster and the boss share m_towerCellIndex, so the boss's materials go into
                 // the slots after the monster's.
-                UnitData unitData1 = towerData.GetMonster(StageLevel.Hell);
+                UnitData monsterData = towerData.GetMonster(StageLevel.Hell);
 
-                if (unitData1)
+                if (monsterData)
                 {
-                    showTowerMaterialCell(unitData1);
+                    showTowerMaterialCell(monsterData);
                 }
 
-                UnitData unitData2 = towerData.GetBoss(StageLevel.Hell);
+                UnitData bossData = towerData.GetBoss(StageLevel.Hell);
 
-                if (unitData2)
+                if (bossData)
                 {
-                    showTowerMaterialCell(unitData2);
+                    showTowerMaterialCell(bossData);
                 }
             }
         }
