@@ -560,10 +560,10 @@ public class ChallengeLayer : UI_Singleton<ChallengeLayer>
                     m_unitUI.Hide();
                     SoundManager.instance.PlaySound(SoundManager.SoundType.effect, "die");
                     m_unitUI.DieEffectAnimation(null);
-                    // Tower id 10 also shows the ending popup behind a scene transition; the
+                    // The top floor also shows the ending popup behind a scene transition; the
                     // battle ends as a win when that popup calls back, after the tower BGM
                     // restarts.
-                    if (m_towerData.id == 10)
+                    if (m_towerData.id == Config.MAX_TOWER_LEVEL_ID)
                     {
                         SceneTransitionManager.Instance.Show(() =>
                         {

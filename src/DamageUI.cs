@@ -199,12 +199,12 @@ public class DamageUI : MonoBehaviour
 		// arcs.
 		i = 1f - (i - 0.3f) * 10f / 7f;
 		for (int x = 4;;) {
-			var z = (float)Mathf.Pow(2, --x);
+			var z = Mathf.Pow(2, --x);
 			// Arcs start at i of 7/11, 3/11, 1/11 and 0, with peaks 1, 1/4, 1/16 and 1/64. At i =
 			// 1 the result is 1, matching the rise. At i = 0 it is 1/64 - 7.5625/484 = 0, so the
 			// label ends on the ground.
 			if (i >= (z - 1f) / 11f) {
-				return 1f / (float)Mathf.Pow(4, 3 - x) - 7.5625f * (float)Mathf.Pow((z * 3f - 2f) / 22f - i, 2);
+				return 1f / Mathf.Pow(4, 3 - x) - 7.5625f * Mathf.Pow((z * 3f - 2f) / 22f - i, 2);
 			}
 		}
 	}

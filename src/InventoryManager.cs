@@ -362,7 +362,7 @@ public class InventoryManager : DH_Singleton<InventoryManager>
 					//업적 등록 안된거
 					if (false == AchievementManager.Instance.isMakeWeapon(recipeDatas[i].ProductionID) &&
 						true == CheckMaterialWithRecipe(recipeDatas[i], false) &&
-						(int)SceneTransitionManager.Instance.scene == 0)
+						SceneTransitionManager.Instance.scene == SceneTransitionManager.Scene.Lobby)
 					{
 						WeaponFactoryPopupData data = new WeaponFactoryPopupData(WeaponTable.GetData(recipeDatas[i].ProductionID));
 						m_weaponFactoryPopup = PopupUI.ShowPopup(PopupType.WeaponFactoryPopup, data, null, null);

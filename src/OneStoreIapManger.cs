@@ -50,7 +50,7 @@ public class OneStoreIapManger : MonoBehaviour
 		SMUser.Instance.PurchaseShopCash(shopData);
 		if (Application.platform == RuntimePlatform.Android)
 		{
-			IgaworksUnityPluginAOS.Adbrix.purchase(purchaseData.purchaseId,shopData.inappID,shopData.inappID, (double)shopData.Price, 1,IgaworksUnityPluginAOS.Adbrix.Currency.KR_KRW,string.Empty);
+			IgaworksUnityPluginAOS.Adbrix.purchase(purchaseData.purchaseId,shopData.inappID,shopData.inappID, shopData.Price, 1,IgaworksUnityPluginAOS.Adbrix.Currency.KR_KRW,string.Empty);
 		}
 	}
 

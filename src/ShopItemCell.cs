@@ -71,7 +71,7 @@ public class ShopItemCell : AbstractShopCell
 			if(m_button && m_countingUI)
 			{
 				m_button.SetValue(string.Format("{0}", Data.Price * Mathf.Max(1, m_countingUI.Count)));
-				m_button.SetIconSpriteName((int)Data.priceType == 0 ? "gold" : "dia");
+				m_button.SetIconSpriteName(Data.priceType == PriceType.Gold ? "gold" : "dia");
 			}
 
 			if(m_tagObject)

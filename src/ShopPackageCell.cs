@@ -232,7 +232,7 @@ public class ShopPackageCell : AbstractShopCell
 										IgaworksUnityAOS.IgaworksUnityPluginAOS.Adbrix.purchase(result.Google_PurchaseInfo.OrderId,
 													Data.inappID,
 													Data.inappID,
-													(double)(Data.Price),
+													Data.Price,
 													1,
 													IgaworksUnityAOS.IgaworksUnityPluginAOS.Adbrix.Currency.KR_KRW,
 													string.Empty);
@@ -252,11 +252,11 @@ public class ShopPackageCell : AbstractShopCell
 									m_layerUI.RefreshAllCells();
 								}
 
-								string strCurrencyCode = AdBrixPluginIOS.AdBrixCurrencyName(1);
+								string strCurrencyCode = AdBrixPluginIOS.AdBrixCurrencyName((int)AdBrixPluginIOS.Currency.KR_KRW);
 								AdBrixPluginIOS.AdBrixPurchase(result.IOS_PurchaseInfo.Receipt,
 										Data.inappID,
 										Data.inappID,
-										(double)(Data.Price),
+										Data.Price,
 										1,
 										strCurrencyCode,
 										string.Empty);
