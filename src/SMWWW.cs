@@ -146,7 +146,7 @@ public class SMWWW : MonoBehaviour {
         dict.Add("productId", productId);
         dict.Add("token", token);
 
-        byte[] data = System.Text.Encoding.UTF8.GetBytes(MiniJson.Serialize(dict));
+        byte[] data = System.Text.Encoding.UTF8.GetBytes(MiniJSON.Json.Serialize(dict));
 
         Dictionary<string, string> headers = new Dictionary<string, string>();
         headers = form.headers;

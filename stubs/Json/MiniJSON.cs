@@ -1,4 +1,4 @@
-// Stand-in for the MiniJSON library (MiniJSON.Json, and the same coder under the name MiniJson):
+// Stand-in for the MiniJSON library (MiniJSON.Json):
 // objects become Dictionary<string, object>, arrays List<object>, integers long, other numbers
 // double. Hands on to System.Text.Json. Own code.
 using System.Collections;
@@ -80,12 +80,6 @@ namespace MiniJSON
             }
         }
     }
-}
-
-public static class MiniJson
-{
-    public static string Serialize(object obj) { return MiniJSON.Json.Serialize(obj); }
-    public static object Deserialize(string json) { return MiniJSON.Json.Deserialize(json); }
 }
 
 namespace SimpleJSON
