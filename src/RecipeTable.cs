@@ -61,7 +61,7 @@ public class RecipeTable : DataTable
     /// </summary>
     public static List<RecipeData> GetIncludeMaterialWeapon(int id)
     {
-        List<RecipeData> recepedatas = new List<RecipeData>();
+        List<RecipeData> recipeDatas = new List<RecipeData>();
         for (int i = 0; i < Datas.Count; i++)
         {
             if (Datas[i].MaterialIDs != null)
@@ -70,12 +70,12 @@ public class RecipeTable : DataTable
                 {
                     if (Datas[i].MaterialIDs[j] == id)
                     {
-                        recepedatas.Add(Datas[i]);
+                        recipeDatas.Add(Datas[i]);
                         break;
                     }
                 }
             }
         }
-        return recepedatas;
+        return recipeDatas;
     }
 }

@@ -44,15 +44,15 @@ public class RewardPoolData : RHEntity
     {
         if (data.Get("RewardTypes") != null && data.GetString("RewardTypes").Length > 0)
         {
-            string[] rtype_arrary = null;
+            string[] rtype_array = null;
             // Each piece is handed to Util.Parse as a RewardType name, in column order.
-            rtype_arrary = data.GetString("RewardTypes").Split(new char[] { '/' });
-            if (rtype_arrary.Length > 0)
+            rtype_array = data.GetString("RewardTypes").Split(new char[] { '/' });
+            if (rtype_array.Length > 0)
             {
-                RewardTypes = new RewardType[rtype_arrary.Length];
-                for (int i = 0; i < rtype_arrary.Length; i++)
+                RewardTypes = new RewardType[rtype_array.Length];
+                for (int i = 0; i < rtype_array.Length; i++)
                 {
-                    RewardTypes[i] = Util.Parse<RewardType>(rtype_arrary[i]);
+                    RewardTypes[i] = Util.Parse<RewardType>(rtype_array[i]);
                 }
             }
         }

@@ -62,32 +62,32 @@ public class WeaponTable : DataTable
 
 		for (int i = 0; i < Datas.Count; ++i)
 		{
-			bool isMatiral = false;
+			bool isMaterial = false;
 
 			UnitData unitData = UnitTable.GetData(Datas[i].AppearMonster);
 			if (unitData != null)
 			{
                 if (unitData.isDropMaterial(materialID))
-				    isMatiral = true;
+				    isMaterial = true;
 			}
 
-			if (isMatiral == false)
+			if (isMaterial == false)
 			{
 				TowerData towerData = TowerTable.GetData(Datas[i].TowerID);
 				if (towerData != null)
 				{
 					UnitData monsterData = towerData.GetMonster(StageLevel.Hell);
-					isMatiral = monsterData.isDropMaterial(materialID);
+					isMaterial = monsterData.isDropMaterial(materialID);
 
-					if (isMatiral == false)
+					if (isMaterial == false)
 					{
 						UnitData bossData = towerData.GetBoss(StageLevel.Hell);
-						isMatiral = bossData.isDropMaterial(materialID);
+						isMaterial = bossData.isDropMaterial(materialID);
 					}
 				}
 			}
 
-			if (isMatiral == true)
+			if (isMaterial == true)
 				matchingData.Add(Datas[i]);
 		}
 
